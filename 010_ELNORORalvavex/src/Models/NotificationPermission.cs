@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Linq;
+using static Microsoft.Maui.ApplicationModel.Permissions;
+
+namespace ELNORO.Ralvavex.Models;
+
+/// <summary>
+/// Declares only the Android post-notifications permission, which is requested at runtime rather
+/// than granted at install.
+/// </summary>
+public class NotificationPermission : BasePlatformPermission
+{
+    public override (string androidPermission, bool isRuntime)[] RequiredPermissions
+    {
+        get
+        {
+            List<(string androidPermission, bool isRuntime)> result =
+            [
+                (global::Android.Manifest.Permission.PostNotifications, true)
+            ];
+
+            // Built as a list first so further permissions can be appended before returning the
+            // array.
+            return result.ToArray();
+        }
+    }
+}

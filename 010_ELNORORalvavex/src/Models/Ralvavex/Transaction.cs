@@ -1,0 +1,49 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace ELNORO.Ralvavex.Models.Ralvavex
+{
+	[INotifyPropertyChanged]
+	public partial class Transaction : Data.Models.Ralvavex.Transaction, INotifyPropertyChanged
+	{
+		[ObservableProperty]
+		private TransactionType _transactionType;
+
+		[ObservableProperty]
+		private bool _isLast;
+		public string FullName
+		{
+			get
+			{
+				// If ProductName is null, the append below still yields text, but Trim would throw
+				// when OrderText is also empty.
+				string name = ProductName;
+
+				if (!string.IsNullOrEmpty(OrderText))
+				{
+					name += $" ({OrderText})";
+				}
+
+				return name.Trim();
+			}
+		}
+
+		public string FullStatus
+		{
+			get
+			{
+				// A non-empty SubStatus replaces Status entirely rather than being combined with
+				// it.
+				if (string.IsNullOrEmpty(SubStatus))
+				{
+					return Status;
+				}
+
+				return $"{SubStatus}";
+			}
+		}
+	}
+}

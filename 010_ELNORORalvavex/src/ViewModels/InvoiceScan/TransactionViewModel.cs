@@ -1,0 +1,241 @@
+using ELNORO.Data.Models.Ralvavex.InvoiceScan;
+using ELNORO.Ralvavex.Models.InvoiceScan;
+using ELNORO.Ralvavex.Services;
+using ELNORO.Ralvavex.Services.Navigation;
+using ELNORO.Ralvavex.Services.Repository;
+using ELNORO.Ralvavex.Services.Settings;
+using ELNORO.Ralvavex.ViewModels.Base;
+using CommunityToolkit.Maui.Alerts;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Storage;
+
+namespace ELNORO.Ralvavex.ViewModels.InvoiceScan;
+
+public partial class TransactionViewModel : ViewModelBase
+{
+    #region Private Variables
+
+    private readonly IRepository _repository;
+
+    #endregion
+
+    #region Properties
+
+    [ObservableProperty] private InvoiceTransaction? _transaction;
+    /// <summary>
+    /// Notifies the PDF command whenever this flag changes, so the button is disabled while a PDF
+    /// request is running.
+    /// </summary>
+    [ObservableProperty][NotifyCanExecuteChangedFor(nameof(ShowInvoiceTabbedCommand))] private bool _showInvoicePdfEnabled;
+
+    [ObservableProperty] private bool _showProducts;
+    [ObservableProperty] private bool _showProductsHeadline;
+    [ObservableProperty] private bool _showNoProducts;
+    [ObservableProperty] private bool _showHeadline;
+    [ObservableProperty] private bool _showSplitt;
+    [ObservableProperty] private bool _showButton;
+    [ObservableProperty] private bool _showDismissed;
+    [ObservableProperty] private bool _showError;
+    [ObservableProperty] private bool _showPdfVisible;
+
+    [ObservableProperty]  private string _serviceCenterMailLink;
+    [ObservableProperty]  private string _serviceCenterMail;
+    [ObservableProperty]  private string _serviceCenterCallLink;
+    [ObservableProperty]  private string _serviceCenterCall;
+    [ObservableProperty] private string _noProductsText;
+
+    [ObservableProperty] private InvoiceTransaction? _selectedItem;
+
+    #endregion
+
+    #region Constructor
+
+    public TransactionViewModel(IRepository repository, INavigationService navigationService, ISettingsService settingsService) : base(navigationService, settingsService)
+    {
+        _repository = repository;
+        ShowInvoicePdfEnabled = true;
+        Title = "Details";
+
+        ServiceCenterMailLink = "mailto:" + SettingsService.ServiceCenterMail;
+        ServiceCenterMail = SettingsService.ServiceCenterMail;
+        ServiceCenterCallLink = "tel:" + SettingsService.ServiceCenterCall;
+        ServiceCenterCall = SettingsService.ServiceCenterNr;
+    }
+
+    #endregion
+
+    #region Public
+    public override async Task AppearAsync()
+    {
+        // Only iOS waits the short delay on appear; other platforms return at once.
+        if (DeviceInfo.Platform == DevicePlatform.iOS)
+            await Task.Delay(SettingsService.ShortDelay);
+    }
+
+    public override void ApplyQueryAttributes(IDictionary<string, object?> query)
+    {
+        // Reset before the null check, so an earlier screen's "no products" state is never left
+        // showing.
+        ShowNoProducts = false;
+
+        if (query is null) return;
+
+        if(query.TryGetValue("Transaction", out var transaction))
+        {
+            if(transaction is InvoiceTransaction viewtransaction)
+            {
+                // Status "0" means the receipt is still being processed. Its comment is replaced
+                // with a fixed "in progress" text.
+                if(viewtransaction is {Status: "0"})
+                {
+                    viewtransaction.Comment = "In Bearbeitung";
+                    NoProductsText = "Ihr Beleg befindet sich in Bearbeitung.\nWir bitten Sie noch um etwas Geduld!";
+                }
+                else
+                    NoProductsText = "Für diesen Beleg liegen aktuell keine Produkte vor.";
+
+                // Zum bestimmen wann Tab Bar ausgeblendet werden soll
+                if (viewtransaction.InvoiceItems is {Count: > 0})
+                    viewtransaction.InvoiceItems.Last().IsLast = true;
+                ShowPdfVisible = false;
+
+                // Statuses "3", "4", "5" and "9" hide the product list. A null status keeps it
+                // visible.
+                if (viewtransaction.Status != null &&
+                    (viewtransaction.Status.Equals("3") || viewtransaction.Status.Equals("4") ||
+                     viewtransaction.Status.Equals("5") || viewtransaction.Status.Equals("9")))
+                {
+                    ShowProducts = false;
+                    ShowProductsHeadline = false;
+                }
+                else
+                {
+                    ShowProducts = true;
+                    ShowProductsHeadline = true;
+                }
+
+
+
+                // Ui Probleme unter Android bei TeamViewer (End of StreamException)
+
+                if (DeviceInfo.Platform == DevicePlatform.Android)
+                {
+                    // Only Android switches to the "no products" text when the list is null or
+                    // empty. Status "5" still hides both.
+                    if (viewtransaction.InvoiceItems == null || viewtransaction.InvoiceItems.Count == 0)
+                    {
+                        if (viewtransaction.Status == null || !viewtransaction.Status.Equals("5"))
+                            ShowNoProducts = true;
+                        ShowProducts = false;
+                    }
+                }
+
+                // Only status "4" shows the headline and button.
+                if (viewtransaction.Status == "4")
+                {
+                    ShowHeadline = true;
+                    ShowButton = true;
+                }
+                else if (viewtransaction.Status == "5")
+                {
+                    ShowHeadline = false;
+                    ShowButton = false;
+                    // This is the only place that sets ShowSplitt, and only for status "5".
+                    ShowSplitt = true;
+                }
+                else
+                {
+                    ShowHeadline = false;
+                    ShowButton = false;
+                }
+
+                ShowDismissed = viewtransaction.Status == "3";
+                ShowError = viewtransaction.Status == "9";
+
+                // Normalised to empty so the ToLower call below cannot throw on null.
+                viewtransaction.ErrorCode ??= string.Empty;
+
+                // The PDF link shows for status "1", or for status "3" unless the error code is
+                // "d" (any case).
+                if (viewtransaction.Status != null &&
+                    ((viewtransaction.Status.Equals("3") && !viewtransaction.ErrorCode.ToLower().Equals("d"))
+                     || viewtransaction.Status.Equals("1")))
+                {
+                    ShowPdfVisible = true;
+                }
+
+
+                // A finished status "1" receipt shows no comment.
+                if (viewtransaction.Status == "1")
+                    viewtransaction.Comment = null;
+
+                // Assigned after all edits, so bindings see the final comment and IsLast flags.
+                Transaction = viewtransaction;
+            }
+        }
+
+        // Cleared so the same query is not applied a second time when the page reappears.
+        query.Clear();
+    }
+
+    #endregion
+
+    #region Relay Commands
+
+    [RelayCommand]
+    private async Task GetTransactionDetailsAsync(InvoiceTransaction value)
+    {
+        // Clearing the selection lets the same row be tapped again to reopen it.
+        SelectedItem = null;
+        await NavigationService.NavigateToAsync("InvoiceTransaction", new ShellNavigationQueryParameters { { "Transaction", value } });
+    }
+
+    [RelayCommand(CanExecute = nameof(ShowInvoiceTabbedCommandCanExecute))]
+    private async Task ShowInvoiceTabbedAsync()
+    {
+        if(Transaction == null)
+            return;
+
+        IsBusy = true;
+        // Disables the command until the request and the alert or navigation are done.
+        ShowInvoicePdfEnabled = false;
+        var result = await _repository.InvoicePdf(Transaction.InvoiceId);
+
+        // A non-Ok status, null data or zero bytes all count as "not yet available".
+        if (result.StatusCode != StatusCode.Ok || result.Data is not { Length: > 0 })
+        {
+            await Shell.Current.DisplayAlert("Beleg",
+                "Ihr Beleg kann momentan noch nicht abgerufen werden.\n\nSollte das Problem weiterhin bestehen, melden Sie sich bitte in unserem Service Center unter " + SettingsService.ServiceCenterNr + ".", "Okay");
+        }
+        else
+        {
+            await NavigationService.NavigateToAsync("PdfViewer", new ShellNavigationQueryParameters { { "PdfData", result.Data } });
+        }
+        // Reached on both branches, which re-enables the button after the alert is closed or
+        // navigation returns.
+        IsBusy = false;
+        ShowInvoicePdfEnabled = true;
+    }
+
+    private bool ShowInvoiceTabbedCommandCanExecute()
+    {
+        return ShowInvoicePdfEnabled;
+    }
+
+    [RelayCommand]
+    private async Task ShowStatementTapAsync()
+    {
+        await NavigationService.NavigateToAsync("//Tabs/Ralvavex?ActionData=Statement");
+    }
+
+    [RelayCommand]
+    private async Task TapLinkAsync(string url)
+    {
+        // The url comes from the view, for example the mailto: or tel: links built in the
+        // constructor.
+        await Launcher.OpenAsync(url);
+    }
+    #endregion
+}

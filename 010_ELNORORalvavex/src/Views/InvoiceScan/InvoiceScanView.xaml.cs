@@ -1,0 +1,20 @@
+using ELNORO.Ralvavex.Abstractions.Navigations;
+using ELNORO.Ralvavex.Extensions;
+using ELNORO.Ralvavex.ViewModels.InvoiceScan;
+using ELNORO.Ralvavex.Views.Base;
+using CommunityToolkit.Maui.Views;
+using Telerik.Maui.Controls.Compatibility;
+
+namespace ELNORO.Ralvavex.Views.InvoiceScan;
+
+public partial class InvoiceScanView
+{
+    public InvoiceScanView(InvoiceScanViewModel viewModel)
+    {
+        // Set before InitializeComponent so the XAML bindings resolve against this view model as
+        // they are created.
+        BindingContext = viewModel;
+
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+using ELNORO.Ralvavex.ViewModels.InvoiceScan;
+using ELNORO.Ralvavex.Views.Base;
+using LoggingHandler.Handlers;
+
+namespace ELNORO.Ralvavex.Views.InvoiceScan;
+
+public partial class TransactionView : ContentPageBase
+{
+}

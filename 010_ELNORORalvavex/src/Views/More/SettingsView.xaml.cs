@@ -1,0 +1,16 @@
+using ELNORO.Ralvavex.ViewModels.More;
+using Telerik.Maui.Controls;
+
+namespace ELNORO.Ralvavex.Views.More
+{
+    public partial class SettingsView : global::ELNORO.Ralvavex.Views.Base.ContentPageBase
+    {
+        public SettingsView(SettingsViewModel viewModel)
+        {
+            // Set before InitializeComponent so the compiled x:DataType bindings resolve against
+            // this view model when the XAML loads.
+            BindingContext = viewModel;
+            InitializeComponent();
+        }
+    }
+}

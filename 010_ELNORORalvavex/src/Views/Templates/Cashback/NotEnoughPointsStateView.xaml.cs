@@ -1,0 +1,10 @@
+namespace ELNORO.Ralvavex.Views.Templates.Cashback {
+    public partial class NotEnoughPointsStateView : global::Microsoft.Maui.Controls.ContentView {
+        /// <summary>
+        /// BindingContext is not set here; the parent must supply a CashbackViewModel.
+        /// </summary>
+        public NotEnoughPointsStateView() {
+            this.InitializeComponent();
+        }
+    }
+}

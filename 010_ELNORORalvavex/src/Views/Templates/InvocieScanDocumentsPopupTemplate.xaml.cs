@@ -1,0 +1,14 @@
+namespace ELNORO.Ralvavex.Views.Templates;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class InvoceScanDocumentsPopupTemplate : Microsoft.Maui.Controls.DataTemplate
+{
+	/// <summary>
+	/// Code-behind for the popup layout; its XAML binds to DocumentsViewModel.
+	/// </summary>
+	public InvoceScanDocumentsPopupTemplate()
+	{
+	// Builds the XAML layout; without it the template renders nothing.
+	InitializeComponent();
+	}
+}
