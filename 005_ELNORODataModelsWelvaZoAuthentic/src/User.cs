@@ -30,7 +30,8 @@ namespace ELNORO.Data.Models.WelvaZo.Authentication
             Consumer,
             Ralvavex,
             Trade,
-            Unregistered
+            Unregistered,
+            Support
         }
 
         public enum CollectionMethod

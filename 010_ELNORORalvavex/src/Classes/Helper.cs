@@ -1,13 +1,9 @@
 using ELNORO.Data.Models.Apps;
-using ELNORO.Ralvavex.Models.Events;
-using ELNORO.Ralvavex.Resources.Languages;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels;
-using ELNORO.Ralvavex.Views.AuthToken;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
-using Telerik.Maui.Controls.Compatibility;
 
 namespace ELNORO.Ralvavex.Classes
 {
@@ -67,9 +63,9 @@ namespace ELNORO.Ralvavex.Classes
                 {
                     bool registered;
 
-                    // EvvevikPush chooses between the repository endpoint and the form-post
+                    // WebwoPush chooses between the repository endpoint and the form-post
                     // endpoint above.
-                    if (!settingsService.EvvevikPush)
+                    if (!settingsService.WebwoPush)
                     {
                         registered = await repository.RegisterPush(token);
                     }

@@ -1,4 +1,4 @@
-using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
+using static ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 
 namespace ELNORO.Ralvavex.Messages;

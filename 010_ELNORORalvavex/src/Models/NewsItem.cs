@@ -15,6 +15,6 @@ public partial class NewsItem : ELNORO.Data.Models.News.NewsItem
     /// <summary>
     /// Null Id maps to an empty suffix, so every entry without an Id gets the same cache key.
     /// </summary>
-    public string ImageId => CachingService.Base64Encode("NewsImage" + (Id ?? string.Empty));
+    public string ImageId => Classes.Extensions.Base64Encode("NewsImage" + (Id ?? string.Empty));
     [ObservableProperty] private byte[] _image;
 }

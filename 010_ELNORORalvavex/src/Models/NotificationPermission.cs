@@ -6,10 +6,11 @@ namespace ELNORO.Ralvavex.Models;
 
 /// <summary>
 /// Declares only the Android post-notifications permission, which is requested at runtime rather
-/// than granted at install.
+/// than granted at install. Other targets declare none, and the device answers it as granted.
 /// </summary>
 public class NotificationPermission : BasePlatformPermission
 {
+#if ANDROID
     public override (string androidPermission, bool isRuntime)[] RequiredPermissions
     {
         get
@@ -24,4 +25,5 @@ public class NotificationPermission : BasePlatformPermission
             return result.ToArray();
         }
     }
+#endif
 }

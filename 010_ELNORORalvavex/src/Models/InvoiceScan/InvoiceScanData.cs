@@ -55,18 +55,6 @@ namespace ELNORO.Ralvavex.Models.InvoiceScan
 		}
 	}
 
-	public class Article
-	{
-		public Guid Id { get; set; }
-		public string MaterialNumber { get; set; }
-		public string Product { get; set; }
-		public int Quantity { get; set; }
-		public int Threshold { get; set; }
-		public string ContainerSize { get; set; }
-		public string Category { get; set; }
-		public bool IsLast { get; set; }
-	}
-
 	public class InvoiceFile
 	{
 		public string ContentType { get; set; }

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
+using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan;
 
 #pragma warning disable IDE0290 // Use primary constructor
 

@@ -7,7 +7,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 namespace ELNORO.Ralvavex.Models.Ralvavex
 {
 	[INotifyPropertyChanged]
-	public partial class Transaction : Data.Models.Ralvavex.Transaction, INotifyPropertyChanged
+	public partial class Transaction : Data.Models.Ralvavex.Transaction
 	{
 		[ObservableProperty]
 		private TransactionType _transactionType;

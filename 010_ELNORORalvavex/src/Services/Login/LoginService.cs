@@ -7,6 +7,7 @@ using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.Models.Interfaces;
 using ELNORO.Data.Models.WelvaZo.Authentication;
 using CommunityToolkit.Mvvm.Messaging;
+using User = ELNORO.Ralvavex.Models.User;
 
 namespace ELNORO.Ralvavex.Services.Login;
 

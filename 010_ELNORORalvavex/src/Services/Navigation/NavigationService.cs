@@ -1,6 +1,5 @@
 using ELNORO.Data.Models.Apps;
 using ELNORO.Ralvavex.Messages;
-using ELNORO.Ralvavex.Messages.PopUpMessages;
 using ELNORO.Ralvavex.Models;
 using ELNORO.Ralvavex.Services.Login;
 using ELNORO.Ralvavex.Services.Repository;

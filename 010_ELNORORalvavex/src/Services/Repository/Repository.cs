@@ -6,7 +6,7 @@ using ELNORO.Data.Models.Apps;
 using ELNORO.Data.Models.Legal;
 using ELNORO.Data.Models.Ralvavex;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan;
-using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
+using static ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
 using ELNORO.Data.Models.Ralvavex.RequestData;
 using ELNORO.Data.Models.Ralvavex.ResponseData;
 using ELNORO.Data.Models.Support;
@@ -24,6 +24,12 @@ using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.Ralvavex;
 using CommunityToolkit.Maui.ApplicationModel;
 using CommunityToolkit.Mvvm.Messaging;
+using App = ELNORO.Ralvavex.Models.App;
+using User = ELNORO.Ralvavex.Models.User;
+using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
+using Status = ELNORO.Ralvavex.Models.Ralvavex.Status;
+using RewardList = ELNORO.Ralvavex.Models.Ralvavex.RewardList;
+using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Repository
 {

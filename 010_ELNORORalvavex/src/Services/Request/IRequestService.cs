@@ -3,7 +3,7 @@ using ELNORO.Data.Models.Legal;
 using ELNORO.Data.Models.Ralvavex;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan;
-using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
+using static ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
 using ELNORO.Data.Models.Ralvavex.RequestData;
 using ELNORO.Data.Models.Ralvavex.ResponseData;
 using ELNORO.Data.Models.Support;
@@ -11,6 +11,13 @@ using ELNORO.Ralvavex.Models;
 using ELNORO.Ralvavex.Models.Ralvavex;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using App = ELNORO.Ralvavex.Models.App;
+using User = ELNORO.Ralvavex.Models.User;
+using UserAndToken = ELNORO.Ralvavex.Models.UserAndToken;
+using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
+using Status = ELNORO.Ralvavex.Models.Ralvavex.Status;
+using RewardList = ELNORO.Ralvavex.Models.Ralvavex.RewardList;
+using InvoiceTransaction = ELNORO.Ralvavex.Models.InvoiceScan.InvoiceTransaction;
+using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Request
 {

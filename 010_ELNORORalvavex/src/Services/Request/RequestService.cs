@@ -8,7 +8,7 @@ using ELNORO.Data.Models.Legal;
 using ELNORO.Data.Models.Ralvavex;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan;
-using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
+using static ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
 using ELNORO.Data.Models.Ralvavex.RequestData;
 using ELNORO.Data.Models.Ralvavex.ResponseData;
 using ELNORO.Data.Models.Support;
@@ -19,6 +19,14 @@ using ELNORO.Ralvavex.Services.Settings;
 using Microsoft.Maui.Networking;
 using Newtonsoft.Json;
 using Activity = ELNORO.Data.Models.Support.Activity;
+using App = ELNORO.Ralvavex.Models.App;
+using User = ELNORO.Ralvavex.Models.User;
+using UserAndToken = ELNORO.Ralvavex.Models.UserAndToken;
+using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
+using Status = ELNORO.Ralvavex.Models.Ralvavex.Status;
+using RewardList = ELNORO.Ralvavex.Models.Ralvavex.RewardList;
+using InvoiceTransaction = ELNORO.Ralvavex.Models.InvoiceScan.InvoiceTransaction;
+using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Request;
 
@@ -117,7 +125,7 @@ public class RequestService : IRequestService
     {
         try
         {
-            var login = new Login
+            var login = new ELNORO.Data.Models.WelvaZo.Authentication.Login
             {
                 CardNum = userName,
                 Password = pw,
@@ -350,13 +358,13 @@ public class RequestService : IRequestService
         try
         {
             // Invoice uploads get 240 s instead of the 60 s default. A caught exception is
-            // reported as SubmitInvoiceResult.ErrorMessage, but a failure inside Post yields
+            // reported as SubmitInvoiceResult.Error, but a failure inside Post yields
             // default(SubmitInvoiceResult) instead.
             return await Post<SubmitInvoiceResult>("InvoiceScan/SubmitInvoice/", invoiceScanData, TimeSpan.FromSeconds(240));
         }
         catch (Exception)
         {
-            return SubmitInvoiceResult.ErrorMessage;
+            return SubmitInvoiceResult.Error;
         }
     }
 

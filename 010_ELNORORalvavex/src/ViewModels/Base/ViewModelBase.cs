@@ -1,5 +1,4 @@
 using ELNORO.Ralvavex.Classes;
-using ELNORO.Ralvavex.Migration;
 using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Settings;
 using Microsoft.Extensions.DependencyInjection;

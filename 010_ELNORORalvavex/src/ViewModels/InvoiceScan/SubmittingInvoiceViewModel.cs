@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan;
-using ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
+using static ELNORO.Data.Models.Ralvavex.InvoiceScan.Scan.Enums;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Repository;
