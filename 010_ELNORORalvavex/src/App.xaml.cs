@@ -34,6 +34,9 @@ public partial class App : Application
             try
             {
                 InitializeComponent();
+
+                // The styles read the colours merged above, so they are merged after them.
+                Resources.MergedDictionaries.Add(new __XamlGeneratedCode__.__Type353E0ABA80D19C2C());
             }
             catch
             {

@@ -47,5 +47,16 @@ public partial class AppShell : Shell
 
     private static void InitializeRouting()
     {
+        Routing.RegisterRoute("User/Login", typeof(Views.User.LoginView));
+        Routing.RegisterRoute("User/Status", typeof(Views.User.StatusView));
+        Routing.RegisterRoute("User/UpdatePassword", typeof(Views.User.UpdatePasswordView));
+
+        // The Ralvavex tab.
+
+        // The News tab.
+
+        // The Sammeln tab.
+
+        // The Prämien and Mehr tabs.
     }
 }

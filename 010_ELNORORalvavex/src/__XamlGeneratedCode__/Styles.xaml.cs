@@ -10,6 +10,15 @@ namespace __XamlGeneratedCode__
 {
     public partial class __Type353E0ABA80D19C2C : ResourceDictionary
     {
+        /// <summary>
+        /// The app's styles (Resources/Styles/Styles.xaml); the colours they name must already be in
+        /// the application's resources.
+        /// </summary>
+        public __Type353E0ABA80D19C2C()
+        {
+            InitializeComponent();
+        }
+
         [System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
         private void InitializeComponent()
         {

@@ -150,14 +150,14 @@ public class SettingsService : ISettingsService
 
     public string UserName
     {
-        get => _cache.GetSettingsValue<string>(nameof(UserName));
-        set => _cache.SetSettingsValue(value, nameof(UserName));
+        get => _cache.GetLoginValue<string>("CardNum");
+        set => _cache.SetLoginValue(value, "CardNum");
     }
 
     public string UserPassword
     {
-        get => _cache.GetSettingsValue<string>(nameof(UserPassword));
-        set => _cache.SetSettingsValue(value, nameof(UserPassword));
+        get => _cache.GetLoginValue<string>("Password");
+        set => _cache.SetLoginValue(value, "Password");
     }
 
     public string SecurityToken
