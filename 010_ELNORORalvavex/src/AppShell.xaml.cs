@@ -52,6 +52,13 @@ public partial class AppShell : Shell
         Routing.RegisterRoute("User/UpdatePassword", typeof(Views.User.UpdatePasswordView));
 
         // The Ralvavex tab.
+        Routing.RegisterRoute("Statement", typeof(Views.Ralvavex.StatementView));
+        Routing.RegisterRoute("Transaction", typeof(Views.Ralvavex.TransactionView));
+        Routing.RegisterRoute("Campaigns", typeof(Views.Ralvavex.CampaignsView));
+        Routing.RegisterRoute("Campaign", typeof(Views.Ralvavex.CampaignView));
+        Routing.RegisterRoute("Cashback", typeof(Views.Ralvavex.CashbackView));
+        Routing.RegisterRoute("CashbackInfoView", typeof(Views.Ralvavex.CashbackInfoView));
+        Routing.RegisterRoute("PdfViewer", typeof(Views.PdfViewerView));
 
         // The News tab.
 

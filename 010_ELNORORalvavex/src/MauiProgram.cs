@@ -39,6 +39,22 @@ public static class MauiProgram
         builder.Services.AddTransient<UpdatePasswordView>();
 
         // The Ralvavex tab.
+        builder.Services.AddTransient(sp => ViewModels.Ralvavex.RalvavexViewModel.CreateAsync(sp.GetRequiredService<IRepository>(), sp.GetRequiredService<IConnectivity>(), sp.GetRequiredService<INavigationService>(), sp.GetRequiredService<ISettingsService>()).GetAwaiter().GetResult());
+        builder.Services.AddTransient<Views.Ralvavex.RalvavexView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.StatementViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.StatementView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.TransactionViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.TransactionView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.CampaignsViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.CampaignsView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.CampaignViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.CampaignView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.CashbackViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.CashbackView>();
+        builder.Services.AddTransient<ViewModels.Ralvavex.CashbackInfoViewModel>();
+        builder.Services.AddTransient<Views.Ralvavex.CashbackInfoView>();
+        builder.Services.AddTransient<ViewModels.Base.PdfViewerViewModel>();
+        builder.Services.AddTransient<Views.PdfViewerView>();
 
         // The News tab.
 

@@ -20,14 +20,14 @@ class TransactionTypeToSignedStringConverter : IMultiValueConverter
                 return "i.A.";
             }
             
-            // Empty gets a plus sign, the same as Positiv.
-            if (Models.Ralvavex.TransactionType.Empty == type ||
+            // ProvisionalPositiv gets a plus sign, the same as Positiv.
+            if (Models.Ralvavex.TransactionType.ProvisionalPositiv == type ||
                 Models.Ralvavex.TransactionType.Positiv == type)
             {
                 return $"+ {Math.Abs(points):N0}";
             }
 
-            // ProvisionalPositiv matches neither branch, so it returns null.
+            // Empty matches neither branch, so it returns null.
             if (Models.Ralvavex.TransactionType.ProvisionalNegativ == type ||
                 Models.Ralvavex.TransactionType.Negativ == type)
             {

@@ -653,7 +653,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 }
             }
 
-            return cachingService.GetRewards().Value;
+            return cachingService.GetRewards()?.Value;
         }
 
         #endregion
@@ -749,7 +749,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 }
             }
 
-            return cachingService.GetCampaigns().Value;
+            return cachingService.GetCampaigns()?.Value;
         }
 
         #endregion
@@ -964,7 +964,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 }
             }
 
-            return cachingService.GetStatus().Value;
+            return cachingService.GetStatus()?.Value;
         }
 
         #endregion
@@ -1071,7 +1071,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             // at a time.
             var result = await UpdateStatementCache(startDate, endDate);
 
-            return result ? cachingService.GetStatement().Value : null;
+            return result ? cachingService.GetStatement()?.Value : null;
         }
 
         #endregion

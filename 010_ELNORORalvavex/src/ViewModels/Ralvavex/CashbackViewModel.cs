@@ -468,13 +468,13 @@ public partial class CashbackViewModel : ViewModelBase
 
     private void UpdateCheckmarkImage()
     {
-        AppTheme theme = Application.Current?.RequestedTheme ?? AppTheme.Light;
+        AppTheme theme = Application.Current?.RequestedTheme ?? Microsoft.Maui.ApplicationModel.AppTheme.Light;
 
         // Only iOS switches to a dark checkmark image; all other platforms always use the light
         // one.
         if (DeviceInfo.Platform == DevicePlatform.iOS)
         {
-            CheckmarkImageSource = theme == AppTheme.Dark ? "checkmark_dark.png" : "checkmark.png";
+            CheckmarkImageSource = theme == Microsoft.Maui.ApplicationModel.AppTheme.Dark ? "checkmark_dark.png" : "checkmark.png";
         }
         else if (DeviceInfo.Platform == DevicePlatform.Android)
         {

@@ -5,13 +5,10 @@ using ELNORO.Ralvavex.Messages;
 using ELNORO.Ralvavex.Models;
 using ELNORO.Ralvavex.Models.Cache;
 using ELNORO.Ralvavex.Models.Ralvavex;
-using ELNORO.Ralvavex.Models.Push;
-using ELNORO.Ralvavex.Services.WelvaZo;
 using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.Base;
-using ELNORO.Ralvavex.ViewModels.Push;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -138,7 +135,7 @@ public partial class RalvavexViewModel : ViewModelBase
 		if (IsBusy)
 			return;
 
-		_repository.UpdateAppContentPages(forceUpdate: true, loginCheck: true);
+		_repository.UpdateAppContentPages(forceUpdate: true, message: true);
 
 		await UpdateDataAsync(_initialized);
 	}
