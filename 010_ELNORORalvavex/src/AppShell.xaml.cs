@@ -54,6 +54,9 @@ public partial class AppShell : Shell
         // The Ralvavex tab.
 
         // The News tab.
+        Routing.RegisterRoute("NewsItem", typeof(Views.News.NewsItemView));
+        Routing.RegisterRoute("Video", typeof(Views.News.VideoView));
+        Routing.RegisterRoute("AppNews", typeof(Views.AppNewsView));
 
         // The Sammeln tab.
 

@@ -41,6 +41,14 @@ public static class MauiProgram
         // The Ralvavex tab.
 
         // The News tab.
+        builder.Services.AddTransient<ViewModels.News.NewsListViewModel>();
+        builder.Services.AddTransient<Views.News.NewsListView>();
+        builder.Services.AddTransient<ViewModels.News.NewsItemViewModel>();
+        builder.Services.AddTransient<Views.News.NewsItemView>();
+        builder.Services.AddTransient<ViewModels.News.VideoViewModel>();
+        builder.Services.AddTransient<Views.News.VideoView>();
+        builder.Services.AddTransient<ViewModels.AppNewsViewModel>();
+        builder.Services.AddTransient<Views.AppNewsView>();
 
         // The Sammeln tab.
 

@@ -1,5 +1,4 @@
 using ELNORO.Ralvavex.ViewModels;
-using ELNORO.Ralvavex.Resources.Extensions;
 
 namespace ELNORO.Ralvavex.Views;
 

@@ -7,7 +7,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Networking;
 using ELNORO.Ralvavex.Models;
-using ELNORO.Ralvavex.Models.App;
 using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.Services.Settings;
@@ -46,7 +45,8 @@ public partial class NewsListViewModel : ViewModelBase
     [RelayCommand]
     private async Task GetNewsDetails(NewsItem value)
     {
-        if (value.IsEmpty)
+        // Clearing SelectedItem below runs this command again with null.
+        if (value is null || value.IsEmpty)
         {
             return;
         }
@@ -123,8 +123,9 @@ public partial class NewsListViewModel : ViewModelBase
         // The push is kept in a field and handled by the next UpdateModel call, once the list is
         // current.
         _push = query.TryGetValue("ActionData", out object? value) ? value as PushMessage : null;
-        // Emptied so the same push is not handled a second time.
-        query.Clear();
+        // Emptied so the same push is not handled a second time; read-only
+        // ShellNavigationQueryParameters are single-use and throw on Clear.
+        if (!query.IsReadOnly) query.Clear();
 
         // Wenn ein Push über die Benachrichtigung aufgemacht wurde.
         if (_push?.Id != null)

@@ -43,7 +43,8 @@ public partial class VideoViewModel : ViewModelBase
             }
         }
         
-        // Emptied in every case, also when no video was passed.
-        query.Clear();
+        // Emptied in every case, also when no video was passed; read-only
+        // ShellNavigationQueryParameters are single-use and throw on Clear.
+        if (!query.IsReadOnly) query.Clear();
     }
 }

@@ -1,9 +1,9 @@
 namespace ELNORO.Ralvavex.Views.Templates;
 
-public partial class EmptyNewsTemplate : ViewCell {
+public partial class EmptyNewsTemplate : ContentView {
 
   /// <summary>
-  /// Loads the XAML cell; it binds only TeaserOverhead of a NewsItem, so other fields stay hidden.
+  /// Loads the XAML view; it binds only TeaserOverhead of a NewsItem, so other fields stay hidden.
   /// </summary>
   public EmptyNewsTemplate() {
     this.InitializeComponent();
