@@ -61,6 +61,9 @@ public partial class AppShell : Shell
         Routing.RegisterRoute("PdfViewer", typeof(Views.PdfViewerView));
 
         // The News tab.
+        Routing.RegisterRoute("NewsItem", typeof(Views.News.NewsItemView));
+        Routing.RegisterRoute("Video", typeof(Views.News.VideoView));
+        Routing.RegisterRoute("AppNews", typeof(Views.AppNewsView));
 
         // The Sammeln tab.
 

@@ -57,6 +57,14 @@ public static class MauiProgram
         builder.Services.AddTransient<Views.PdfViewerView>();
 
         // The News tab.
+        builder.Services.AddTransient<ViewModels.News.NewsListViewModel>();
+        builder.Services.AddTransient<Views.News.NewsListView>();
+        builder.Services.AddTransient<ViewModels.News.NewsItemViewModel>();
+        builder.Services.AddTransient<Views.News.NewsItemView>();
+        builder.Services.AddTransient<ViewModels.News.VideoViewModel>();
+        builder.Services.AddTransient<Views.News.VideoView>();
+        builder.Services.AddTransient<ViewModels.AppNewsViewModel>();
+        builder.Services.AddTransient<Views.AppNewsView>();
 
         // The Sammeln tab.
 
