@@ -56,6 +56,18 @@ public partial class AppShell : Shell
         // The News tab.
 
         // The Sammeln tab.
+        Routing.RegisterRoute("SavedInvoiceScans", typeof(Views.InvoiceScan.SavedInvoiceScansView));
+        Routing.RegisterRoute("InvoiceTransactions", typeof(Views.InvoiceScan.TransactionsView));
+        Routing.RegisterRoute("InvoiceTransaction", typeof(Views.InvoiceScan.TransactionView));
+        Routing.RegisterRoute("TransactionLegend", typeof(Views.InvoiceScan.TransactionLegendView));
+        Routing.RegisterRoute("SubmitInvoice", typeof(Views.InvoiceScan.SubmitInvoiceView));
+        Routing.RegisterRoute("InvoiceDocuments", typeof(Views.InvoiceScan.DocumentsView));
+        Routing.RegisterRoute("SubmittingInvoice", typeof(Views.InvoiceScan.SubmittingInvoiceView));
+        Routing.RegisterRoute("DocumentsError", typeof(Views.InvoiceScan.DocumentsErrorView));
+        Routing.RegisterRoute("ScanInvoice", typeof(Views.InvoiceScan.ScanInvoiceView));
+        Routing.RegisterRoute("SelectInvoice", typeof(Views.InvoiceScan.SelectInvoiceView));
+        Routing.RegisterRoute("SelectInvoiceImage", typeof(Views.InvoiceScan.SelectInvoiceImageView));
+        Routing.RegisterRoute("ImageViewer", typeof(Views.InvoiceScan.ImageView));
 
         // The Prämien and Mehr tabs.
     }

@@ -43,6 +43,34 @@ public static class MauiProgram
         // The News tab.
 
         // The Sammeln tab.
+        builder.Services.AddTransient<ViewModels.InvoiceScan.InvoiceScanViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.InvoiceScanView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.SubmitInvoiceViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.SubmitInvoiceView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.DocumentsViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.DocumentsView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.ScanInvoiceViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.ScanInvoiceView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.SelectInvoiceViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.SelectInvoiceView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.SelectInvoiceImageViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.SelectInvoiceImageView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.DocumentsErrorViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.DocumentsErrorView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.SubmittingInvoiceViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.SubmittingInvoiceView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.SavedInvoiceScansViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.SavedInvoiceScansView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.TransactionsViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.TransactionsView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.TransactionLegendViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.TransactionLegendView>();
+        builder.Services.AddTransient<ViewModels.InvoiceScan.TransactionViewModel>();
+        // TransactionView has a second constructor (TransactionsViewModel) that DI could fill as well:
+        // the routed page is built with its own view model.
+        builder.Services.AddTransient(sp => new Views.InvoiceScan.TransactionView(sp.GetRequiredService<ViewModels.InvoiceScan.TransactionViewModel>()));
+        builder.Services.AddTransient<ViewModels.Base.ImageViewModel>();
+        builder.Services.AddTransient<Views.InvoiceScan.ImageView>();
 
         // The Prämien and Mehr tabs.
 

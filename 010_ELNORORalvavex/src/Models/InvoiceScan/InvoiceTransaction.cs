@@ -17,9 +17,9 @@ public partial class InvoiceTransaction : Data.Models.Ralvavex.InvoiceScan.Invoi
         get
         {
             if (ParentInvoiceId == null) return string.Empty;
-            // Takes the first eight characters in upper case, so an id starting "a1b2c3d4-" shows
-            // as "A1B2C3D4".
-            return ParentInvoiceId.Substring(0, 8).ToUpper();
+            // Takes the first eight characters (or all of a shorter id) in upper case, so an id
+            // starting "a1b2c3d4-" shows as "A1B2C3D4".
+            return ParentInvoiceId.Substring(0, Math.Min(8, ParentInvoiceId.Length)).ToUpper();
         }
     }
     // 자식 트랜잭션 목록

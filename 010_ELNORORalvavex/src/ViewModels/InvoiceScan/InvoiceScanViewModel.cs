@@ -111,8 +111,8 @@ public partial class InvoiceScanViewModel : ViewModelBase
         // entirely.
         var InfoInvoiceDocument = SettingsService.User.RalvavexCollectionMethod switch
         {
-             User.CollectionMethod.SIMPLIFIED => "Rechnung",
-             User.CollectionMethod.DETAILED => "Lieferschein",
+             ELNORO.Data.Models.WelvaZo.Authentication.User.CollectionMethod.Invoice => "Rechnung",
+             ELNORO.Data.Models.WelvaZo.Authentication.User.CollectionMethod.DeliverySlip => "Lieferschein",
              _ => ""
         };
 

@@ -64,6 +64,8 @@ public partial class SavedInvoiceScansViewModel : ViewModelBase
     private async Task InvoiceScanDataSelectedAsync(InvoiceScanCacheData value)
     {
         SelectedItem = null;
+        // Clearing the selection runs this command again with null: nothing is opened then.
+        if (value == null) return;
         // The temp cache is emptied first so only this receipt's documents end up in it.
         _repository.DeleteInvoiceScanDocumentTempCacheData();
 

@@ -47,6 +47,8 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
             // Resets the selection before navigating, so the same entry can be chosen again when
             // this page is revisited.
             SelectedItem = null;
+            // Clearing the selection runs this command again with null: nothing is opened then.
+            if (appItem == null) return;
 
             var navString = NavigationService.RouteToRoot();
 
@@ -131,9 +133,9 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
             // eingereichte Belege'. Accepted outcomes remove it, so it no longer appears there.
             switch (result)
             {
-                // NotSubmitted and Error deliberately share the same message, actions and cache
+                // Unknown and Error deliberately share the same message, actions and cache
                 // handling.
-                case SubmitInvoiceResult.NotSubmitted:
+                case SubmitInvoiceResult.Unknown:
                 case SubmitInvoiceResult.Error:
                     ResultMessage = $"Entschuldigung - es ist ein technischer Fehler aufgetreten. Ihr Beleg wurde unter 'Nicht eingereichte Belege' gespeichert.\n\nBitte überprüfen Sie Ihre Internetverbindung und versuchen Sie es erneut.\n\nSollte das Problem weiterhin bestehen, melden Sie sich in unserem Service Center unter {SettingsService.ServiceCenterNr}";
                     ResultSubmitMessage = "konnte nicht übermittelt werden.";
@@ -171,7 +173,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
 
                 // The receipt was transmitted but rejected, so the local copy is still kept for
                 // editing and resubmission.
-                case SubmitInvoiceResult.RevokedSubmission:
+                case SubmitInvoiceResult.Invalid:
                     ResultMessage = "Wir konnten Ihren eingereichten Beleg nicht verarbeiten. Ihr Beleg wurde unter 'Nicht eingereichte Belege' gespeichert.\n\nBitte überprüfen Sie ob Sie wirklich einen gültigen Beleg eingereicht haben und die Qualität ausreichend ist.";
                     ResultSubmitMessage = "wurde übermittelt.";
                     items = new List<SelectListGroup>
@@ -202,7 +204,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
                     AddOrUpdateInvoiceScanCacheData();
                     break;
 
-                case SubmitInvoiceResult.Success:
+                case SubmitInvoiceResult.Okay:
                     ResultMessage = "Vielen Dank! Ihr Beleg wird derzeit bearbeitet. Die Bearbeitung kann mehrere Tage in Anspruch nehmen.";
                     ResultSubmitMessage = "wurde übermittelt.";
                     items = new List<SelectListGroup>
@@ -235,7 +237,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
                     DeleteInvoiceScanCacheData();
                     break;
 
-                case SubmitInvoiceResult.ManualCheck:
+                case SubmitInvoiceResult.Manual:
                     // ProcessNumber comes from ApplyQueryAttributes and is the number the user can
                     // quote for the manual check.
                     ResultMessage = $"Vielen Dank! Ihr Beleg mit der Vorgangsnummer {ProcessNumber} wurde versendet. Ihr Beleg konnte leider nicht automatisiert gelesen werden und wird derzeit manuell überprüft. Ihre Bonuspunkte werden innerhalb der nächsten 14 Werktage auf Ihrem Punktekonto verbucht.";
@@ -268,7 +270,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
                     DeleteInvoiceScanCacheData();
                     break;
 
-                case SubmitInvoiceResult.MaintenanceMode:
+                case SubmitInvoiceResult.Maintenance:
                     ResultMessage = $"Das Kunden-System befindet sich aktuell im Wartungsmodus. Ihr Beleg wurde unter 'Nicht eingereichte Belege' gespeichert.\n\n Bitte versuchen Sie es später noch einmal.";
                     ResultSubmitMessage = "konnte nicht übermittelt werden.";
                     items = new List<SelectListGroup>

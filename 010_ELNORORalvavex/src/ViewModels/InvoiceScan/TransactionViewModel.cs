@@ -5,11 +5,11 @@ using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.Base;
-using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Storage;
+using InvoiceTransaction = ELNORO.Ralvavex.Models.InvoiceScan.InvoiceTransaction;
 
 namespace ELNORO.Ralvavex.ViewModels.InvoiceScan;
 

@@ -56,6 +56,8 @@ public partial class TransactionsViewModel : ViewModelBase
 	{
 		// Clears the selection first so tapping the same row again fires once more.
 		SelectedItem = null;
+		// Clearing the selection runs this command again with null: nothing is opened then.
+		if (value == null) return;
 		var navigationParameter = new ShellNavigationQueryParameters {
 			{ "Transaction", value }
 		};

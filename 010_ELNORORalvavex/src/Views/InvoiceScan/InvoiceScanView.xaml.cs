@@ -1,9 +1,6 @@
-using ELNORO.Ralvavex.Abstractions.Navigations;
-using ELNORO.Ralvavex.Extensions;
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
 using ELNORO.Ralvavex.Views.Base;
 using CommunityToolkit.Maui.Views;
-using Telerik.Maui.Controls.Compatibility;
 
 namespace ELNORO.Ralvavex.Views.InvoiceScan;
 

@@ -9,6 +9,15 @@ namespace ELNORO.Ralvavex.Views.InvoiceScan {
         private sealed partial class TransactionRowTemplate {
 
             /// <summary>
+            /// The elements whose resources FindResource searches before the application's.
+            /// </summary>
+            private readonly object[] parentValues;
+
+            internal TransactionRowTemplate(params object[] parentValues) {
+                this.parentValues = parentValues;
+            }
+
+            /// <summary>
             /// Builds a fresh row tree each time it is called, because every row of the list needs
             /// its own controls. All bindings are relative, so the row takes whatever item the list
             /// sets as its BindingContext.
@@ -183,17 +192,17 @@ namespace ELNORO.Ralvavex.Views.InvoiceScan {
             }
 
             /// <summary>
-            /// Looks up a resource key: first in each provider in parentValues, in that order, then
-            /// in the application resources. Only providers whose resources already exist are
-            /// searched, so a key that appears at several levels resolves to the nearest one.
+            /// Looks up a resource key: first in each element in parentValues, in that order, then
+            /// in the application resources, so a key that appears at several levels resolves to
+            /// the nearest one.
             /// Returns null when no level has the key, and the "as Color"/"as Style" casts above
             /// then pass null through instead of throwing.
             /// </summary>
             private object FindResource(string key) {
                 foreach (var value in parentValues) {
-                    // Checking IsResourcesCreated before reading Resources keeps the lookup from
-                    // touching a dictionary that was never created.
-                    if (value is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var resource)) {
+                    // IResourcesProvider is internal to MAUI, so the element's public Resources is
+                    // read; on an element without resources that gives an empty dictionary.
+                    if (value is VisualElement element && element.Resources.TryGetValue(key, out var resource)) {
                         return resource;
                     }
                 }

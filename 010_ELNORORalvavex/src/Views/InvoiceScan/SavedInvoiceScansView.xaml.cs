@@ -1,4 +1,3 @@
-using ELNORO.Ralvavex.Utils;
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
 using ELNORO.Ralvavex.Views.Base;
 

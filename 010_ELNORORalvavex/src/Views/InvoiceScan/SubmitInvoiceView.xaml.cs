@@ -1,5 +1,3 @@
-using ELNORO.Ralvavex.Database;
-using ELNORO.Ralvavex.Resx;
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
 using CommunityToolkit.Mvvm.Input;
 using Plugin.Firebase.CloudMessaging;
@@ -8,13 +6,11 @@ using ELNORO.Ralvavex.Controls;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using Microsoft.Maui.Storage;
-using Telerik.Maui.Controls.Layout.SideDrawer;
 using ELNORO.Ralvavex.Converters;
 
 using Telerik.Maui.Controls;
 using static SQLite.TableMapping;
 using SQLite;
-using Telerik.Maui.Controls.Compatibility;
 
 namespace ELNORO.Ralvavex.Views.InvoiceScan;
 

@@ -1,24 +1,15 @@
-using ELNORO.Maui.MediaPicker;
-using ELNORO.Ralvavex.Helpers;
-using ELNORO.Ralvavex.Infrastructures.RegExs;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using ELNORO.Ralvavex.Models.Ralvavex;
-using ELNORO.Ralvavex.Setting;
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
 using ELNORO.Ralvavex.Views.Base;
 using Newtonsoft.Json;
 using CommunityToolkit.Mvvm.Input;
-using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui;
-using ELNORO.Ralvavex.UserControls.InvoiceScan;
-using InvoiceScan;
 using System;
 using Application = Microsoft.Maui.Controls.Application;
-using ELNORO.Ralvavex.Models.Apps;
 using System.Net.Http;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
-using IConnectivity = ELNORO.Ralvavex.Model.Options.IConnectivity;
 
 
 namespace ELNORO.Ralvavex.Views.InvoiceScan;

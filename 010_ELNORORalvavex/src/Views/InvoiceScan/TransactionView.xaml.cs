@@ -8,7 +8,10 @@ public partial class TransactionView : ContentPageBase
     public TransactionView(TransactionViewModel viewModel)
     {
         // Set before InitializeComponent so XAML bindings find the view model immediately.
-        BindingContext = viewModel;
+        // BindingContext and ViewModel share one instance, so the XAML bindings and the
+        // code-behind see the same state.
+        BindingContext = ViewModel = viewModel;
         InitializeComponent();
+        BindableLayout.SetItemTemplate(InvoiceItemList, CreateTransactionItemTemplate());
     }
 }

@@ -1,12 +1,10 @@
 using CommunityToolkit.Mvvm.Input;
 using ELNORO.Data.Models.Ralvavex.InvoiceScan;
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
-using Telerik.Maui.Controls.DataGrid;
 using ELNORO.Data.Models.WelvaZo.Authentication;
 using ELNORO.Ralvavex.Models.InvoiceScan;
-using ELNORO.Ralvavex.Services.Interfaces.InvoiceScan;
-using ELNORO.Ralvavex.Strings;
 using ELNORO.Ralvavex.Views.Base;
+using InvoiceTransaction = ELNORO.Ralvavex.Models.InvoiceScan.InvoiceTransaction;
 
 namespace ELNORO.Ralvavex.Views.InvoiceScan;
 

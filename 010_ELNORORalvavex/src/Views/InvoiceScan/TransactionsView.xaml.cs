@@ -13,6 +13,8 @@ namespace ELNORO.Ralvavex.Views.InvoiceScan
         public TransactionsView(TransactionsViewModel viewModel)
         {
             InitializeComponent();
+            // Each row of the list is the page's own TransactionRowTemplate.
+            TransactionList.ItemTemplate = new DataTemplate(() => new TransactionRowTemplate(this).LoadDataTemplate());
             // Set after InitializeComponent so compiled bindings attach once the element tree
             // exists.
             BindingContext = viewModel;
