@@ -58,5 +58,11 @@ public partial class AppShell : Shell
         // The Sammeln tab.
 
         // The Prämien and Mehr tabs.
+        Routing.RegisterRoute("Settings", typeof(Views.More.SettingsView));
+        Routing.RegisterRoute("Contact", typeof(Views.More.ContactView));
+        Routing.RegisterRoute("Legal", typeof(Views.More.LegalView));
+        Routing.RegisterRoute("Help", typeof(Views.More.HelpView));
+        Routing.RegisterRoute("FAQ", typeof(Views.More.FaqView));
+        Routing.RegisterRoute("MoreApps", typeof(Views.More.MoreAppsView));
     }
 }

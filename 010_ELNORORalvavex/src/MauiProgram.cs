@@ -45,6 +45,22 @@ public static class MauiProgram
         // The Sammeln tab.
 
         // The Prämien and Mehr tabs.
+        builder.Services.AddTransient<ViewModels.Rewards.RewardsViewModel>();
+        builder.Services.AddTransient<Views.Rewards.RewardsView>();
+        builder.Services.AddTransient<ViewModels.More.MoreViewModel>();
+        builder.Services.AddTransient<Views.More.MoreView>();
+        builder.Services.AddTransient<ViewModels.More.SettingsViewModel>();
+        builder.Services.AddTransient<Views.More.SettingsView>();
+        builder.Services.AddTransient<ViewModels.More.ContactViewModel>();
+        builder.Services.AddTransient<Views.More.ContactView>();
+        builder.Services.AddTransient<ViewModels.More.LegalViewModel>();
+        builder.Services.AddTransient<Views.More.LegalView>();
+        builder.Services.AddTransient<ViewModels.More.HelpViewModel>();
+        builder.Services.AddTransient<Views.More.HelpView>();
+        builder.Services.AddTransient<ViewModels.More.FaqViewModel>();
+        builder.Services.AddTransient<Views.More.FaqView>();
+        builder.Services.AddTransient<ViewModels.More.MoreAppsViewModel>();
+        builder.Services.AddTransient<Views.More.MoreAppsView>();
 
         return builder.Build();
     }

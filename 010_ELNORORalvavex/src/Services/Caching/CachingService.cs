@@ -9,9 +9,10 @@ using ELNORO.Ralvavex.Models.Ralvavex;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using SQLite;
-using App = ELNORO.Ralvavex.Models.App;
 
 namespace ELNORO.Ralvavex.Services.Caching;
+// Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+using App = ELNORO.Ralvavex.Models.App;
 
 /// <summary>
 /// Offline store of the app: one SQLite file, values kept as JSON in the string columns.

@@ -4,10 +4,12 @@ using ELNORO.Ralvavex.Models;
 using ELNORO.Ralvavex.Models.Cache;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using ELNORO.Ralvavex.Models.Ralvavex;
-using App = ELNORO.Ralvavex.Models.App;
 
 namespace ELNORO.Ralvavex.Services.Caching
 {
+    // Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+    using App = ELNORO.Ralvavex.Models.App;
+
     /// <summary>
     /// Caching class is a local repository for the offline function.
     /// </summary>

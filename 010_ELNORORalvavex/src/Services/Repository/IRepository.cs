@@ -11,7 +11,6 @@ using ELNORO.Ralvavex.Models.InvoiceScan;
 using ELNORO.Ralvavex.ViewModels.Ralvavex;
 using ELNORO.Data.Models.Support;
 using ELNORO.Ralvavex.Models.Interfaces;
-using App = ELNORO.Ralvavex.Models.App;
 using User = ELNORO.Ralvavex.Models.User;
 using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
 using Status = ELNORO.Ralvavex.Models.Ralvavex.Status;
@@ -20,6 +19,9 @@ using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Repository
 {
+    // Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+    using App = ELNORO.Ralvavex.Models.App;
+
     /// <summary>
     /// Combines the offline cache with platform requests; Get reads the cache, GetUpdated fetches
     /// from the platform, and Update refreshes without returning data.

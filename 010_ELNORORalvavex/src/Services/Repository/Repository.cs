@@ -24,7 +24,6 @@ using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.Ralvavex;
 using CommunityToolkit.Maui.ApplicationModel;
 using CommunityToolkit.Mvvm.Messaging;
-using App = ELNORO.Ralvavex.Models.App;
 using User = ELNORO.Ralvavex.Models.User;
 using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
 using Status = ELNORO.Ralvavex.Models.Ralvavex.Status;
@@ -33,6 +32,9 @@ using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Repository
 {
+    // Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+    using App = ELNORO.Ralvavex.Models.App;
+
     /// <summary>
     /// Facade over the local cache and the remote request service. Most areas follow one pattern: a
     /// plain getter returns whatever is cached, a GetUpdated method refreshes when needed and

@@ -10,7 +10,6 @@ using ELNORO.Data.Models.Support;
 using ELNORO.Ralvavex.Models;
 using ELNORO.Ralvavex.Models.Ralvavex;
 using ELNORO.Ralvavex.Models.InvoiceScan;
-using App = ELNORO.Ralvavex.Models.App;
 using User = ELNORO.Ralvavex.Models.User;
 using UserAndToken = ELNORO.Ralvavex.Models.UserAndToken;
 using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
@@ -21,6 +20,9 @@ using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Request
 {
+    // Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+    using App = ELNORO.Ralvavex.Models.App;
+
     /// <summary>
     /// Direct platform calls with no caching; per the method comments, a failure gives null, an
     /// empty result or a default value depending on the call.

@@ -19,7 +19,6 @@ using ELNORO.Ralvavex.Services.Settings;
 using Microsoft.Maui.Networking;
 using Newtonsoft.Json;
 using Activity = ELNORO.Data.Models.Support.Activity;
-using App = ELNORO.Ralvavex.Models.App;
 using User = ELNORO.Ralvavex.Models.User;
 using UserAndToken = ELNORO.Ralvavex.Models.UserAndToken;
 using Statement = ELNORO.Ralvavex.Models.Ralvavex.Statement;
@@ -29,6 +28,8 @@ using InvoiceTransaction = ELNORO.Ralvavex.Models.InvoiceScan.InvoiceTransaction
 using WelvaZoOffline = ELNORO.Ralvavex.Models.WelvaZoOffline;
 
 namespace ELNORO.Ralvavex.Services.Request;
+// Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+using App = ELNORO.Ralvavex.Models.App;
 
 public class RequestService : IRequestService
 {

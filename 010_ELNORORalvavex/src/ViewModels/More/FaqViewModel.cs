@@ -81,7 +81,7 @@ namespace ELNORO.Ralvavex.ViewModels.More
             // entry with null Content yields an empty body instead.
             Data.Models.Apps.AppContentPage? appContentPage = list?.FirstOrDefault(e => e.Type.Equals("FAQ"));
             const int tabSpaces = 2;
-            return (appContentPage == null ? "Wird aktualisiert..." : appContentPage.Content ?? "").AddHtmlBodyUtf8(tabSpaces: tabSpaces);
+            return (appContentPage == null ? "Wird aktualisiert..." : appContentPage.Content ?? "").AddHtmlBodyUtf8(type: tabSpaces);
         }
 
         #endregion

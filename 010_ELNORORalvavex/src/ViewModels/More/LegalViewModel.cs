@@ -106,7 +106,7 @@ public partial class LegalViewModel : ViewModelBase
 
   private string GetPrivacyStatement(List<Term>? list)
   {
-    Term? data = list?.FirstOrDefault(e => e.Type == TermType.DataPrivacy);
+    Term? data = list?.FirstOrDefault(e => e.Type == TermType.PrivacyProtection);
     // The "[#Impressum#]" marker in ImprintReference becomes the in-app link that WebNavigateAsync
     // catches; a null reference adds nothing.
     return (data != null ? $"<h1>{data.Name}</h1>{(data.ImprintReference?.Replace("[#Impressum#]", @"<a href=""some://dummy/url/#impressum"">Impressum</a>") ?? string.Empty)}{data.Text}" : "Wird aktualisiert...").AddHtmlBodyUtf8();
@@ -114,20 +114,20 @@ public partial class LegalViewModel : ViewModelBase
 
   private string GetWelvaZoTermsAndConditions(List<Term>? list)
   {
-    Term? data = list?.FirstOrDefault(e => e.Type == TermType.WelvaZoAgb);
+    Term? data = list?.FirstOrDefault(e => e.Type == TermType.PlattformAGB);
     return (data != null ? "<h1>" + data.Name + "</h1>" + data.Text : "Wird aktualisiert...").AddHtmlBodyUtf8();
   }
 
   private string GetRalvavexTermsAndConditions(List<Term>? list)
   {
-    Term? data = list?.FirstOrDefault(e => e.Type == TermType.RalvavexAgb);
+    Term? data = list?.FirstOrDefault(e => e.Type == TermType.RalvavexAGB);
     return (data != null ? $"<h1>" + data.Name + "</h1>" + data.Text : "Wird aktualisiert...").AddHtmlBodyUtf8();
   }
 
   private List<HtmlWebViewSource>? GetAdditionalTerms(List<Term>? list)
   {
     // Every Additional term gets its own page, in list order, after the fixed ones.
-    IEnumerable<Term>? data = list?.Where(e => e.Type == TermType.Additional);
+    IEnumerable<Term>? data = list?.Where(e => e.Type == TermType.Addition);
     List<HtmlWebViewSource>? results = null;
     if (data != null)
     {

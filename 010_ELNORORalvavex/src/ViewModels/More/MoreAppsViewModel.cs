@@ -14,6 +14,9 @@ using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.Base;
 
 namespace ELNORO.Ralvavex.ViewModels.More;
+// Inside the namespace, so it wins over the application class ELNORO.Ralvavex.App.
+using App = ELNORO.Ralvavex.Models.App;
+
 public partial class MoreAppsViewModel : ViewModelBase
 {
   [ObservableProperty]

@@ -91,7 +91,7 @@ public partial class MoreViewModel : Base.ViewModelBase
         {
             // If there is no current application, the light icons are used. Any theme other than
             // Light, including Unspecified, gets the _dark icons.
-            var theme = Application.Current?.RequestedTheme ?? AppTheme.Light;
+            var theme = Application.Current?.RequestedTheme ?? Microsoft.Maui.ApplicationModel.AppTheme.Light;
             // The whole collection is replaced rather than edited, so the bound list receives a
             // single property change. IsLast marks the final entry of each group.
             ItemList =
@@ -102,7 +102,7 @@ public partial class MoreViewModel : Base.ViewModelBase
                     {
                         Type = NavType.Contact,
                         Name = "Kontakt",
-                        Image = theme == AppTheme.Light ? "kontakt.png" : "kontakt_dark.png",
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "kontakt.png" : "kontakt_dark.png",
                         IsLast = true
                     }
                 },
@@ -112,31 +112,31 @@ public partial class MoreViewModel : Base.ViewModelBase
                     {
                         Type = NavType.Faq,
                         Name = "FAQ",
-                        Image = theme == AppTheme.Light ? "faq.png" : "faq_dark.png"
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "faq.png" : "faq_dark.png"
                     },
                     new NavItem
                     {
                         Type = NavType.Law,
                         Name = "Rechtliches",
-                        Image = theme == AppTheme.Light ? "rechtliches.png" : "rechtliches_dark.png"
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "rechtliches.png" : "rechtliches_dark.png"
                     },
                     new NavItem
                     {
                         Type = NavType.Reccomend,
                         Name = "App empfehlen",
-                        Image = theme == AppTheme.Light ? "app_empfehlen.png" : "app_empfehlen_dark.png"
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "app_empfehlen.png" : "app_empfehlen_dark.png"
                     },
                     new NavItem
                     {
                         Type = NavType.Rate,
                         Name = "App bewerten",
-                        Image = theme == AppTheme.Light ? "app_bewerten.png" : "app_bewerten_dark.png"
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "app_bewerten.png" : "app_bewerten_dark.png"
                     },
                     new NavItem
                     {
                         Type = NavType.More,
                         Name = "Weitere Apps",
-                        Image = theme == AppTheme.Light ? "weitere_apps.png" : "weitere_apps_dark.png",
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "weitere_apps.png" : "weitere_apps_dark.png",
                         IsLast = true
                     }
                 },
@@ -146,7 +146,7 @@ public partial class MoreViewModel : Base.ViewModelBase
                     {
                         Type = NavType.Settings,
                         Name = "Einstellungen",
-                        Image = theme == AppTheme.Light ? "einstellungen.png" : "einstellungen_dark.png",
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "einstellungen.png" : "einstellungen_dark.png",
                         IsLast = true
                     }
                 },
@@ -156,7 +156,7 @@ public partial class MoreViewModel : Base.ViewModelBase
                     {
                         Type = NavType.Logout,
                         Name = "Abmelden",
-                        Image = theme == AppTheme.Light ? "abmelden.png" : "abmelden_dark.png",
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "abmelden.png" : "abmelden_dark.png",
                         IsLast = true
                     }
                 },
@@ -166,7 +166,7 @@ public partial class MoreViewModel : Base.ViewModelBase
                     {
                         Type = NavType.Help,
                         Name = "Hilfe",
-                        Image = theme == AppTheme.Light ? "hilfe.png" : "hilfe_dark.png",
+                        Image = theme == Microsoft.Maui.ApplicationModel.AppTheme.Light ? "hilfe.png" : "hilfe_dark.png",
                         IsLast = true
                     }
                 },

@@ -1,6 +1,4 @@
 using System.Web;
-using ELNORO.Ralvavex.Extensions;
-using ELNORO.Ralvavex.Resources.Strings;
 using ELNORO.Ralvavex.ViewModels.More;
 using ELNORO.Ralvavex.Views.Base;
 using Microsoft.Maui.Controls.Internals;
