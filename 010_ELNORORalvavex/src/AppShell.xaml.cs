@@ -80,5 +80,11 @@ public partial class AppShell : Shell
         Routing.RegisterRoute("ImageViewer", typeof(Views.InvoiceScan.ImageView));
 
         // The Prämien and Mehr tabs.
+        Routing.RegisterRoute("Settings", typeof(Views.More.SettingsView));
+        Routing.RegisterRoute("Contact", typeof(Views.More.ContactView));
+        Routing.RegisterRoute("Legal", typeof(Views.More.LegalView));
+        Routing.RegisterRoute("Help", typeof(Views.More.HelpView));
+        Routing.RegisterRoute("FAQ", typeof(Views.More.FaqView));
+        Routing.RegisterRoute("MoreApps", typeof(Views.More.MoreAppsView));
     }
 }

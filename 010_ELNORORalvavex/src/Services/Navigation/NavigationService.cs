@@ -69,17 +69,18 @@ public class NavigationService : INavigationService
         }
     }
     /// <summary>
-    /// Builds one "../" per page on the navigation stack and drops the final slash, e.g. a stack of
-    /// 3 gives "../../..". An empty stack leaves an empty string, and trimming it throws.
+    /// Builds one "../" per page pushed on the navigation stack, whose first entry is the root
+    /// page, and drops the final slash, e.g. a stack of 3 gives "../..". With nothing pushed it
+    /// gives an empty string.
     /// </summary>
     public string RouteToRoot()
     {
         var str = "";
-        for (var i = 0; i < Shell.Current.Navigation.NavigationStack.Count; i++)
+        for (var i = 1; i < Shell.Current.Navigation.NavigationStack.Count; i++)
         {
             str += "../";
         }
-        return str[..^1];
+        return str.TrimEnd('/');
     }
 
 
