@@ -43,7 +43,7 @@ public partial class ImageViewModel : ViewModelBase
         }
 
         // Cleared so the image is not reapplied when the page reappears.
-        query.Clear();
+        if (!query.IsReadOnly) query.Clear();
 
     }
 }

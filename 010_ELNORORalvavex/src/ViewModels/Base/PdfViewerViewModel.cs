@@ -68,6 +68,6 @@ public partial class PdfViewerViewModel : ViewModelBase
 
         // The query is cleared so that navigating back to this page does not apply the same URL or
         // bytes again. Values of the wrong type are ignored rather than overwriting current state.
-        query.Clear();
+        if (!query.IsReadOnly) query.Clear();
     }
 }

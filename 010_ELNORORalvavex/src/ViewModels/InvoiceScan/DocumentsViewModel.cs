@@ -140,7 +140,7 @@ public partial class DocumentsViewModel : ViewModelBase
                 }
 
             // Cleared so the same parameters are not applied a second time.
-            query.Clear();
+            if (!query.IsReadOnly) query.Clear();
         }
 
         // Runs even with a null query so the input options and command states always match

@@ -256,7 +256,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
 
                 // Clearing the query means a later appearance of the page does not re-apply the
                 // same cache or document data on top of edits made since.
-                query.Clear();
+                if (!query.IsReadOnly) query.Clear();
             }
         }
     #endregion Life Cycle

@@ -112,7 +112,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
 
                 // Clearing the dictionary prevents the same navigation data from being applied
                 // again on a later navigation.
-                query.Clear();
+                if (!query.IsReadOnly) query.Clear();
             }
         }
 

@@ -177,7 +177,7 @@ public partial class TransactionViewModel : ViewModelBase
         }
 
         // Cleared so the same query is not applied a second time when the page reappears.
-        query.Clear();
+        if (!query.IsReadOnly) query.Clear();
     }
 
     #endregion

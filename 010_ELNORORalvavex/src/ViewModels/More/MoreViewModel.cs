@@ -81,7 +81,7 @@ public partial class MoreViewModel : Base.ViewModelBase
         }
         // Clears the query so the same ActionData is not applied again on a later return to this
         // page.
-        query.Clear();
+        if (!query.IsReadOnly) query.Clear();
     }
 
     //Update/Refresh theme Menu

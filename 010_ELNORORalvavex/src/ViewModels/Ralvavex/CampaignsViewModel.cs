@@ -68,7 +68,7 @@ public partial class CampaignsViewModel : ViewModelBase
             UpdateModel(CampaignList?.ToList());
         }
 
-        query.Clear();
+        if (!query.IsReadOnly) query.Clear();
     }
 
     [RelayCommand]

@@ -94,7 +94,7 @@ public partial class RalvavexViewModel : ViewModelBase
 		else
 			_action = null;
 
-		query.Clear();
+		if (!query.IsReadOnly) query.Clear();
 	}
 
 	[RelayCommand]
