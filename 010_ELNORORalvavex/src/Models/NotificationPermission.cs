@@ -25,5 +25,9 @@ public class NotificationPermission : BasePlatformPermission
             return result.ToArray();
         }
     }
+#else
+    public override Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
+
+    public override Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Granted);
 #endif
 }
