@@ -1,10 +1,13 @@
 // Phone stand-in (host): the device's part of MAUI Essentials. Plain net10.0 has no platform
 // implementation (AppInfo, DeviceInfo, VersionTracking, MainThread, Launcher, Email, FilePicker,
 // Connectivity throw NotImplementedInReferenceAssemblyException), so the host installs its own
-// through their internal SetCurrent/SetDefault hooks. The device is an Android phone that is online;
-// what it would open or send is printed.
+// through their internal SetCurrent/SetDefault hooks; likewise the font sizes that XAML names
+// (FontSize="Small") and the phone's language. The device is a German Android phone that is
+// online; what it would open or send is printed.
+using System.Globalization;
 using System.Reflection;
 using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Networking;
@@ -16,6 +19,9 @@ public static class Device
 {
     public static void Install(UiThread ui, string dataFolder, string? filesFolder)
     {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture =
+            new CultureInfo(Environment.GetEnvironmentVariable("HOST_CULTURE") ?? "de-DE");
+        DependencyService.RegisterSingleton<IFontNamedSizeService>(new HostFontSizes());
         Hook(typeof(AppInfo), "SetCurrent", new HostAppInfo());
         Hook(typeof(DeviceInfo), "SetCurrent", new HostDeviceInfo());
         Hook(typeof(VersionTracking), "SetDefault", new HostVersionTracking(Path.Combine(dataFolder, "versions.txt")));
@@ -135,6 +141,17 @@ public static class Device
             ".jpg" or ".jpeg" => "image/jpeg",
             ".png" => "image/png",
             _ => "application/octet-stream",
+        };
+    }
+
+    /// <summary>Android's sizes for the named font sizes.</summary>
+    private sealed class HostFontSizes : IFontNamedSizeService
+    {
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10, NamedSize.Small => 14, NamedSize.Medium => 17, NamedSize.Large => 22,
+            NamedSize.Body => 16, NamedSize.Header => 96, NamedSize.Title => 24, NamedSize.Subtitle => 16,
+            NamedSize.Caption => 12, _ => 14,
         };
     }
 

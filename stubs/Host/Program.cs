@@ -6,8 +6,9 @@
 // Environment: WELVAZO_SERVICE_URL (the replacement server, e.g. http://127.0.0.1:5000/; required),
 // HOST_DATA_DIR (the phone's storage: the app's cache database and version file; default host-data
 // beside the host's build output; a new folder is a fresh install), HOST_FILES_DIR
-// (what the file picker offers), HOST_GALLERY_DIR (the photo gallery), HOST_SETTLE_MS (quiet time
-// after which the app counts as settled, default 700).
+// (what the file picker offers), HOST_GALLERY_DIR (the photo gallery), HOST_CULTURE (the phone's
+// language, default de-DE), HOST_SETTLE_MS (quiet time after which the app counts as settled,
+// default 700).
 using System.Diagnostics;
 using Switch = Microsoft.Maui.Controls.Switch;
 using System.Reflection;
@@ -62,8 +63,8 @@ public static class Program
         }
 
         _ui = new UiThread();
-        DispatcherProvider.SetCurrent(_ui);
         Device.Install(_ui, data, Environment.GetEnvironmentVariable("HOST_FILES_DIR"));
+        DispatcherProvider.SetCurrent(_ui);
         Console.WriteLine($"[host] server {url}, data {data}");
 
         _ui.Run(() =>

@@ -81,6 +81,13 @@ public sealed class Screen
                     (items as StructuredItemsView)?.Header, sink);
                 if (items.ItemsSource?.Cast<object>().Any() != true) Show(items.EmptyView, sink, "[empty]");
                 return;
+            case TableView table:
+                foreach (var section in table.Root)
+                {
+                    sink.Add($"[section] {section.Title}");
+                    foreach (var cell in section.OfType<ViewCell>()) Walk(cell.View, false, sink, row);
+                }
+                return;
             case ActivityIndicator { IsRunning: true }:
                 sink.Add("[busy]");
                 return;
@@ -114,8 +121,10 @@ public sealed class Screen
         {
             if (grouped)
             {
-                var parts = new List<string>();
+                // A group header shows its texts but is not a row: a tap does not select it.
+                var (parts, targets) = (new List<string>(), Targets.Count);
                 if (groupTemplate != null) Walk(Realise(groupTemplate, group, list), false, parts, new Row(list, group, groupIndex, -1, null));
+                Targets.RemoveRange(targets, Targets.Count - targets);
                 sink.Add($"[group] {(parts.Count > 0 ? string.Join(" | ", parts) : group)}");
             }
 
