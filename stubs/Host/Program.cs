@@ -12,6 +12,7 @@
 using System.Diagnostics;
 using Switch = Microsoft.Maui.Controls.Switch;
 using System.Reflection;
+using ELNORO.Ralvavex;
 using ELNORO.Ralvavex.Services.Caching;
 using ELNORO.Ralvavex.Services.Settings;
 using Microsoft.Extensions.DependencyInjection;
@@ -54,14 +55,6 @@ public static class Program
         var settle = int.TryParse(Environment.GetEnvironmentVariable("HOST_SETTLE_MS"), out var ms) ? ms : 700;
         CountHttpRequests();
 
-        // Found by name while the app's start (MauiProgram, App, AppShell) is still left out of its build.
-        var createMauiApp = typeof(SettingsService).Assembly.GetType("ELNORO.Ralvavex.MauiProgram")?.GetMethod("CreateMauiApp");
-        if (createMauiApp == null)
-        {
-            Console.Error.WriteLine("The app's MauiProgram is not in its build yet: nothing to start.");
-            return 3;
-        }
-
         _ui = new UiThread();
         Device.Install(_ui, data, Environment.GetEnvironmentVariable("HOST_FILES_DIR"));
         DispatcherProvider.SetCurrent(_ui);
@@ -69,7 +62,7 @@ public static class Program
 
         _ui.Run(() =>
         {
-            var services = new PlatformServices(((MauiApp)createMauiApp.Invoke(null, null)!).Services, Dialogs);
+            var services = new PlatformServices(MauiProgram.CreateMauiApp().Services, Dialogs);
             var context = new MauiContext(services);
             var app = (Application)services.GetRequiredService<IApplication>();
             var window = (Window)((IApplication)app).CreateWindow(new ActivationState(context));
