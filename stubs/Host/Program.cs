@@ -26,7 +26,7 @@ public static class Program
     private const string Help = """
         commands: tap <text> | type <n or placeholder>=<text> (fields; switches on/off, pickers item or n,
         dates dd.MM.yyyy) | pick <row n> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
-        go <route> | link <url> | form <name>=<value> | wait <ms> | show | quit
+        go <route> | link <url> | form <name>=<value> | pull (pull to refresh) | wait <ms> | show | quit
         """;
 
     private static UiThread _ui = null!;
@@ -126,7 +126,9 @@ public static class Program
                 break;
             case "push":
                 var parts = arg.Split(' ', 2);
-                var push = new Dictionary<string, string> { ["pushId"] = parts[0], ["pushType"] = parts.ElementAtOrDefault(1) ?? "" };
+                var push = new Dictionary<string, string> { ["pushId"] = parts[0] };
+                // A push sent without a type carries no pushType key.
+                if (parts.Length > 1) push["pushType"] = parts[1];
                 // The push service reports taps from its own thread.
                 Task.Run(() => CrossFirebaseCloudMessaging.Current.RaiseNotificationTapped(new FCMNotification(push)));
                 break;
@@ -138,6 +140,11 @@ public static class Program
                     Console.WriteLine($"[web] opens {arg}");
                     ((IWebView)web).Navigated(WebNavigationEvent.NewPage, arg, WebNavigationResult.Success);
                 }
+                break;
+            case "pull":
+                // The finger pulling a list down: the platform sets the refresh view refreshing.
+                (_phone.Top?.GetVisualTreeDescendants().OfType<RefreshView>().FirstOrDefault(r => r.IsEnabled)
+                    ?? throw new ArgumentException("nothing to pull on screen")).IsRefreshing = true;
                 break;
             case "form":
                 var (field, text) = Split(arg);

@@ -94,6 +94,10 @@ public sealed class Screen
             case Telerik.Maui.Controls.RadBusyIndicator { IsBusy: true }:
                 sink.Add("[busy]");
                 break;
+            case Image { Source: not null } image:
+                // A picture shows as its file name (or "image" for loaded bytes); a tap reaches what holds it.
+                sink.Add(row == null ? $"[image] ({SourceName(image.Source)})" : $"({SourceName(image.Source)})");
+                return;
             case CommunityToolkit.Maui.Views.MediaElement media:
                 sink.Add($"[video] {media.Source}");
                 return;
