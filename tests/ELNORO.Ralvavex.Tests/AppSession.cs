@@ -29,33 +29,36 @@ public sealed class AppSession : IAsyncDisposable
     public Phone Phone { get; private set; }
     public IServiceProvider Services { get; private set; }
 
-    public static async Task<AppSession> StartAsync(string dataFolder = null, string card = null, string password = null)
+    /// <summary>Starts the app on a fresh phone; with a card and password the user logs in first.</summary>
+    public static async Task<AppSession> StartAsync(string card = null, string password = null)
     {
         var (server, address) = await WelvaZoServer.StartAsync();
         var session = new AppSession
         {
             Server = server,
             Address = address,
-            DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("ralvavex-").FullName,
+            DataFolder = Directory.CreateTempSubdirectory("ralvavex-").FullName,
         };
-        await session.LaunchAsync(card, password);
+        await session.LaunchAsync();
+        if (card != null)
+        {
+            var login = await session.PageModelAsync<ViewModels.User.LoginViewModel>();
+            await session.DoAsync(() => { login.UserName = card; login.Password = password; });
+            await session.TapAsync(login.LoginTabbedCommand);
+            await session.UntilAsync(() => session.Location.StartsWith("//Tabs/"));
+        }
+
         return session;
     }
 
-    /// <summary>Starts the app as a phone does; a card and password are stored first, as after a former login.</summary>
-    public async Task LaunchAsync(string card = null, string password = null)
+    /// <summary>Starts the app as a phone does, on what the phone has stored so far.</summary>
+    public async Task LaunchAsync()
     {
         Platform();
         SettingsService.WelvaZoServiceUrl = Address;
         SettingsService.CashbackTermsUrl = Address + "files/Teilnahmebedingungen_Punkteauszahlen.pdf";
         CachingService.DatabasePath = Path.Combine(DataFolder, "cache.db3");
         WeakReferenceMessenger.Default.Reset();
-        if (card != null)
-        {
-            using var cache = new CachingService();
-            cache.SetLoginValue(card, "CardNum");
-            cache.SetLoginValue(password, "Password");
-        }
 
         await _ui.Run(() =>
         {

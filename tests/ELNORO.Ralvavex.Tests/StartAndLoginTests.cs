@@ -60,8 +60,7 @@ public class StartAndLoginTests
         Assert.EndsWith("User/Status", s.Location);
         Assert.Contains("gesperrt", status.DescriptionText);
 
-        await using var plain = await AppSession.StartAsync(card: "4711001", password: "Ralvavex#1");
-        await plain.UntilAsync(() => plain.Location.StartsWith("//Tabs/Ralvavex"));
+        await using var plain = await AppSession.StartAsync("4711001", "Ralvavex#1");
         await plain.DoAsync(() => WeakReferenceMessenger.Default.Send(new InvalidTokenMessage("test")));
         status = await plain.PageModelAsync<StatusViewModel>();
         Assert.Contains("nicht mehr gültig", status.DescriptionText);
@@ -73,8 +72,7 @@ public class StartAndLoginTests
     [Fact]
     public async Task After_a_password_reset_the_new_password_is_stored_from_Status()
     {
-        await using var s = await AppSession.StartAsync(card: "4711001", password: "Ralvavex#1");
-        await s.UntilAsync(() => s.Location.StartsWith("//Tabs/Ralvavex"));
+        await using var s = await AppSession.StartAsync("4711001", "Ralvavex#1");
         var member = s.Store.ByCard("4711001");
         lock (s.Store.Sync) { member.PasswordReset = true; member.NewPassword = "Neu#2026"; }
 
@@ -97,7 +95,8 @@ public class StartAndLoginTests
     [Fact]
     public async Task With_a_saved_login_the_app_opens_the_Ralvavex_tab()
     {
-        await using var s = await AppSession.StartAsync(card: "4711001", password: "Ralvavex#1");
+        await using var s = await AppSession.StartAsync("4711001", "Ralvavex#1");
+        await s.LaunchAsync();
         Assert.StartsWith("//Tabs/Ralvavex", s.Location);
         Assert.DoesNotContain("User/", s.Location);
     }
