@@ -61,8 +61,9 @@ public partial class LoginViewModel : ViewModelBase
             }
             else if (result.PasswordReset)
             {
+                // Nothing is stored for a reset account yet, so the user is told here rather than
+                // sent to the status page, which needs a stored login.
                 await Shell.Current.DisplayAlert("Anmeldung", "Ihr Passwort wurde zurückgesetzt. Bitte vergeben Sie auf der Webseite ein neues Passwort.", "OK");
-                WeakReferenceMessenger.Default.Send(new PasswordResetMessage(nameof(LoginViewModel)));
             }
             else
             {
