@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Reflection;
 using CommunityToolkit.Mvvm.Messaging;
 using ELNORO.Ralvavex.Services.Caching;
 using ELNORO.Ralvavex.Services.Settings;
@@ -6,6 +7,7 @@ using Host;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Dispatching;
+using Plugin.Firebase.CloudMessaging;
 using WelvaZoService;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -59,6 +61,9 @@ public sealed class AppSession : IAsyncDisposable
         SettingsService.CashbackTermsUrl = Address + "files/Teilnahmebedingungen_Punkteauszahlen.pdf";
         CachingService.DatabasePath = Path.Combine(DataFolder, "cache.db3");
         WeakReferenceMessenger.Default.Reset();
+        // A start is a new process: the push service stand-in forgets the former app's handlers.
+        foreach (var handlers in CrossFirebaseCloudMessaging.Current.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            handlers.SetValue(CrossFirebaseCloudMessaging.Current, null);
 
         await _ui.Run(() =>
         {
