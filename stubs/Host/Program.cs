@@ -25,7 +25,7 @@ public static class Program
 {
     private const string Help = """
         commands: tap <text> | type <n or placeholder>=<text> (fields; switches on/off, pickers item or n,
-        dates dd.MM.yyyy) | pick <row n> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
+        dates dd.MM.yyyy) | pick <row n> | pull (pull a list down to refresh) | back | answer <yes|no|n|text> | push <pushId> <pushType> |
         go <route> | link <url> | form <name>=<value> | wait <ms> | show | quit
         """;
 
@@ -116,6 +116,10 @@ public static class Program
                 break;
             case "pick":
                 Pick(int.TryParse(arg, out var r) && r >= 1 && r <= _screen.Rows.Count ? _screen.Rows[r - 1] : throw new ArgumentException($"no row {arg}"));
+                break;
+            case "pull":
+                // The platform's pull-to-refresh gesture: it sets the RefreshView refreshing, which runs its command.
+                (_phone.Top?.GetVisualTreeDescendants().OfType<RefreshView>().FirstOrDefault() ?? throw new ArgumentException("nothing to pull down")).IsRefreshing = true;
                 break;
             case "back":
                 if (_phone.IsModal || shell?.Navigation.NavigationStack.Count > 1) Watch(shell!.GoToAsync(".."));
