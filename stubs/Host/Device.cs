@@ -6,6 +6,7 @@
 // online; what it would open or send is printed.
 using System.Globalization;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.ApplicationModel.Communication;
@@ -27,7 +28,8 @@ public static class Device
         Hook(typeof(VersionTracking), "SetDefault", new HostVersionTracking(Path.Combine(dataFolder, "versions.txt")));
         Hook(typeof(Launcher), "SetDefault", new HostLauncher());
         Hook(typeof(Email), "SetDefault", new HostEmail());
-        Hook(typeof(FilePicker), "SetDefault", new HostFilePicker(filesFolder));
+        FilesFolder = filesFolder;
+        Hook(typeof(FilePicker), "SetDefault", new HostFilePicker());
         Hook(typeof(Connectivity), "SetCurrent", new HostConnectivity());
         Hook(typeof(MainThread), "SetCustomImplementation", (Func<bool>)(() => ui.IsCurrent), (Action<Action>)(a => ui.Dispatch(a)));
     }
@@ -120,16 +122,46 @@ public static class Device
         }
     }
 
+    /// <summary>The folder the file picker offers (HOST_FILES_DIR); tests may set another.</summary>
+    public static string? FilesFolder { get; set; }
+
+    /// <summary>Opens a picked file as the platform's FileResult does (called by the emitted override below).</summary>
+    public static Task<Stream> OpenPicked(FileBase file) => Task.FromResult<Stream>(File.OpenRead(file.FullPath));
+
+    /// <summary>
+    /// A FileResult whose OpenReadAsync opens the file: FileBase.OpenReadAsync calls the internal virtual
+    /// PlatformOpenReadAsync, which throws on plain net10.0; a subclass emitted in an assembly that
+    /// ignores Essentials' access checks overrides it with OpenPicked.
+    /// </summary>
+    private static readonly Lazy<Type> PickedFile = new(() =>
+    {
+        var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("HostPickedFiles"), AssemblyBuilderAccess.Run);
+        assembly.SetCustomAttribute(new CustomAttributeBuilder(
+            typeof(System.Runtime.CompilerServices.IgnoresAccessChecksToAttribute).GetConstructor([typeof(string)])!, [typeof(FileBase).Assembly.GetName().Name!]));
+        var type = assembly.DefineDynamicModule("HostPickedFiles").DefineType("PickedFile", TypeAttributes.Public | TypeAttributes.Sealed, typeof(FileResult));
+        var baseCtor = typeof(FileResult).GetConstructor([typeof(string), typeof(string)])!;
+        var ctor = type.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, [typeof(string), typeof(string)]);
+        var il = ctor.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0); il.Emit(OpCodes.Ldarg_1); il.Emit(OpCodes.Ldarg_2); il.Emit(OpCodes.Call, baseCtor); il.Emit(OpCodes.Ret);
+        var platformOpen = typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var open = type.DefineMethod(platformOpen.Name, MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, typeof(Task<Stream>), []);
+        il = open.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0); il.Emit(OpCodes.Call, typeof(Device).GetMethod(nameof(OpenPicked))!); il.Emit(OpCodes.Ret);
+        type.DefineMethodOverride(open, platformOpen);
+        return type.CreateType();
+    });
+
     /// <summary>Picking returns the files of the folder named by HOST_FILES_DIR (none without it).</summary>
-    private sealed class HostFilePicker(string? folder) : IFilePicker
+    private sealed class HostFilePicker : IFilePicker
     {
         public async Task<FileResult?> PickAsync(PickOptions? options = null) =>
             (await PickMultipleAsync(options))?.FirstOrDefault();
 
         public Task<IEnumerable<FileResult>?> PickMultipleAsync(PickOptions? options = null)
         {
+            var folder = FilesFolder;
             var files = folder != null && Directory.Exists(folder)
-                ? Directory.GetFiles(folder).Order().Select(f => new FileResult(f, ContentType(f))).ToList()
+                ? Directory.GetFiles(folder).Order().Select(f => (FileResult)Activator.CreateInstance(PickedFile.Value, f, ContentType(f))!).ToList()
                 : [];
             Console.WriteLine($"[file picker] {options?.PickerTitle}: {files.Count} file(s) from {folder ?? "(no HOST_FILES_DIR)"}");
             return Task.FromResult<IEnumerable<FileResult>?>(files);
