@@ -238,7 +238,7 @@ public class CachingService : ICachingService, IDisposable
 
     /// <summary>
     /// Writes the scan row and replaces the process's document rows. A document's bytes come from
-    /// the temp table by its Id; when the temp table has none, the bytes already stored are kept.
+    /// the temp table by its Id.
     /// </summary>
     public bool SaveInvoiceScanCacheData(InvoiceScanGuiDataWithDocuments data)
     {
@@ -249,7 +249,6 @@ public class CachingService : ICachingService, IDisposable
 
         return Run(() => _db.RunInTransaction(() =>
         {
-            var stored = _db.Table<DocumentCacheData>().Where(d => d.ProcessId == processId).ToList();
             _db.InsertOrReplace(new InvoiceScanCacheData
             {
                 ProcessId = processId,
@@ -262,8 +261,7 @@ public class CachingService : ICachingService, IDisposable
             _db.Table<DocumentCacheData>().Delete(d => d.ProcessId == processId);
             foreach (var document in documents)
             {
-                var bytes = _db.Find<DocumentTempCacheData>(document.Id)?.Data
-                            ?? stored.FirstOrDefault(d => d.Id == document.Id)?.Data;
+                var bytes = _db.Find<DocumentTempCacheData>(document.Id)?.Data;
                 _db.InsertOrReplace(new DocumentCacheData
                 {
                     Id = document.Id,
@@ -295,18 +293,10 @@ public class CachingService : ICachingService, IDisposable
 
     public DocumentTempCacheData GetInvoiceScanDocumentTempCacheData(Guid id) => Read(() => _db.Find<DocumentTempCacheData>(id));
 
-    /// <summary>
-    /// Inserts or replaces the row. A row without Data takes the bytes stored for the same document
-    /// Id in the document table, so documents listed without their bytes can be copied in as they are.
-    /// </summary>
     public bool SaveInvoiceScanDocumentTempCacheData(DocumentTempCacheData documentTempCache)
     {
         if (documentTempCache == null) return false;
-        return Run(() => _db.InsertOrReplace(new DocumentTempCacheData
-        {
-            Id = documentTempCache.Id,
-            Data = documentTempCache.Data ?? _db.Find<DocumentCacheData>(documentTempCache.Id)?.Data
-        }));
+        return Run(() => _db.InsertOrReplace(documentTempCache));
     }
 
     public bool DeleteInvoiceScanDocumentTempCacheData() => Run(() => _db.DeleteAll<DocumentTempCacheData>());

@@ -566,13 +566,13 @@ public partial class DocumentsViewModel : ViewModelBase
                 var targetIndex = DocumentList.IndexOf(item);
 
                 DocumentList.Move(draggedIndex, targetIndex);
-                // Renumbers all items 1-based after the move, so Order and the "Seite n" label
-                // always match the position in the list.
+                // Renumbers all items after the move (Order 0-based, the "Seite n" label 1-based,
+                // as FileToSortDocument numbers them), so both always match the position in the list.
                 foreach (var d in DocumentList)
                 {
-                    var order = DocumentList.IndexOf(d) + 1;
+                    var order = DocumentList.IndexOf(d);
                     d.Order = order;
-                    d.Page = $"Seite {order}";
+                    d.Page = $"Seite {order + 1}";
                 }
             }
         }
@@ -592,15 +592,15 @@ public partial class DocumentsViewModel : ViewModelBase
                 if (yes)
                 {
                     var index = DocumentList.IndexOf(item);
-                    // Items after the removed one shift up and are renumbered 1-based; removing
-                    // the last item re-enables both input types and ends edit mode through
+                    // Items after the removed one shift up and are renumbered as after a move;
+                    // removing the last item re-enables both input types and ends edit mode through
                     // CheckDocumentInput.
                     DocumentList.RemoveAt(index);
                     foreach (var d in DocumentList)
                     {
-                        var order = DocumentList.IndexOf(d) + 1;
+                        var order = DocumentList.IndexOf(d);
                         d.Order = order;
-                        d.Page = $"Seite {order}";
+                        d.Page = $"Seite {order + 1}";
                     }
 
                     CheckDocumentInput();

@@ -78,7 +78,7 @@ public partial class SavedInvoiceScansViewModel : ViewModelBase
                 _repository.SaveInvoiceScanDocumentTempCacheData(new DocumentTempCacheData
                 {
                     Id = data.Id,
-                    Data = data.Data
+                    Data = _repository.GetInvoiceScanDocumentCacheData(data.Id).Data
                 });
             }
         }
