@@ -25,7 +25,7 @@ public static class Program
 {
     private const string Help = """
         commands: tap <text> | type <n or placeholder>=<text> (fields; switches on/off, pickers item or n,
-        dates dd.MM.yyyy) | pick <row n> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
+        dates dd.MM.yyyy) | pick <row n> | drag <row n> <row m> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
         go <route> | link <url> | form <name>=<value> | wait <ms> | show | quit
         """;
 
@@ -116,6 +116,14 @@ public static class Program
                 break;
             case "pick":
                 Pick(int.TryParse(arg, out var r) && r >= 1 && r <= _screen.Rows.Count ? _screen.Rows[r - 1] : throw new ArgumentException($"no row {arg}"));
+                break;
+            case "drag":
+                // A long press on one row dragged over another: the drag and drop gestures' commands.
+                var rows = arg.Split(' ').Select(a => int.TryParse(a, out var x) && x >= 1 && x <= _screen.Rows.Count ? _screen.Rows[x - 1] : throw new ArgumentException($"no row {a}")).ToArray();
+                var drag = (rows[0].Content as View)?.GestureRecognizers.OfType<DragGestureRecognizer>().FirstOrDefault() ?? throw new ArgumentException("that row cannot be dragged");
+                var drop = (rows[^1].Content as View)?.GestureRecognizers.OfType<DropGestureRecognizer>().FirstOrDefault() ?? throw new ArgumentException("nothing can be dropped there");
+                drag.DragStartingCommand?.Execute(drag.DragStartingCommandParameter);
+                drop.DragOverCommand?.Execute(drop.DragOverCommandParameter);
                 break;
             case "back":
                 if (_phone.IsModal || shell?.Navigation.NavigationStack.Count > 1) Watch(shell!.GoToAsync(".."));
