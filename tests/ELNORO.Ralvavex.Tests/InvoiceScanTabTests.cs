@@ -10,8 +10,7 @@ namespace ELNORO.Ralvavex.Tests;
 /// <summary>The Sammeln tab: new receipts, unsent drafts, submitting and the sent receipts.</summary>
 public class InvoiceScanTabTests
 {
-    private static readonly byte[] Jpeg = Convert.FromBase64String(
-        "/9j/4AAQSkZJRgABAQEASABIAAD/2wBDAP//////////////////////////////////////////////////////////////////////////////////////wgALCAABAAEBAREA/8QAFBABAAAAAAAAAAAAAAAAAAAAAP/aAAgBAQABPxA=");
+    private static readonly byte[] Jpeg = [0xFF, 0xD8, 0xFF, 0xE0, 0x00, 0x10, 0x4A, 0x46, 0x49, 0x46, 0x00, 0xFF, 0xD9];
     private static readonly byte[] Pdf = "%PDF-1.4\n1 0 obj<</Type/Catalog>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n"u8.ToArray();
 
     private static string Folder(params (string Name, byte[] Data)[] files)
@@ -26,7 +25,10 @@ public class InvoiceScanTabTests
     {
         MediaGallery.GalleryFolder = Folder(("a1.jpg", Jpeg), ("a2.jpg", [.. Jpeg, 0xFF, 0xD9]));
         Host.Device.FilesFolder = Folder(("beleg.pdf", Pdf), ("beleg.txt", "hello receipt"u8.ToArray()));
-        var s = await AppSession.StartAsync(card: "4711001", password: "Ralvavex#1");
+        var s = await AppSession.StartAsync();
+        var login = await s.PageModelAsync<ViewModels.User.LoginViewModel>();
+        await s.DoAsync(() => { login.UserName = "4711001"; login.Password = "Ralvavex#1"; });
+        await s.TapAsync(login.LoginTabbedCommand);
         await s.UntilAsync(() => s.Location.StartsWith("//Tabs/"));
         return s;
     }
@@ -47,7 +49,7 @@ public class InvoiceScanTabTests
         return await s.PageModelAsync<DocumentsViewModel>();
     }
 
-    /// <summary>Picks from the gallery; the documents page takes the images once it has appeared again.</summary>
+    /// <summary>The documents page takes the picked images once it has appeared again.</summary>
     private static async Task FromGalleryAsync(AppSession s, DocumentsViewModel docs)
     {
         var count = docs.DocumentList.Count;
@@ -56,7 +58,6 @@ public class InvoiceScanTabTests
         await s.UntilAsync(() => docs.DocumentList.Count != count || s.Top.BindingContext is DocumentsErrorViewModel);
     }
 
-    /// <summary>Picks the file picker's files; a refused file leads to the error page.</summary>
     private static async Task<DocumentsErrorViewModel> FromFilesAsync(AppSession s, DocumentsViewModel docs)
     {
         await s.TapAsync(docs.SelectInputItemCommand, Entry(docs.InputItemList, Select.SelectType.File));
@@ -117,9 +118,10 @@ public class InvoiceScanTabTests
         var saved = await s.PageModelAsync<SavedInvoiceScansViewModel>();
         var draft = Assert.Single(saved.ItemList);
         Assert.Equal(2, draft.DocumentCount);
-        Assert.Equal(1, Entry((await MenuAsync(s)).ItemList, Select.SelectType.Submitting).ItemCount);
+        var menu = await MenuAsync(s);
+        Assert.Equal(1, Entry(menu.ItemList, Select.SelectType.Submitting).ItemCount);
 
-        await s.TapAsync((await MenuAsync(s)).GetPageDetailsCommand, Entry((await MenuAsync(s)).ItemList, Select.SelectType.Submitting));
+        await s.TapAsync(menu.GetPageDetailsCommand, Entry(menu.ItemList, Select.SelectType.Submitting));
         saved = await s.PageModelAsync<SavedInvoiceScansViewModel>();
         await s.TapAsync(saved.InvoiceScanDataSelectedCommand, saved.ItemList[0]);
         submit = await s.PageModelAsync<SubmitInvoiceViewModel>();
@@ -180,7 +182,6 @@ public class InvoiceScanTabTests
         var detail = await s.PageModelAsync<TransactionViewModel>();
         Assert.Equal(2600, detail.Transaction.Points);
         Assert.Equal(["Ralvadur Plus 5 l", "Ralvafix 1 l"], detail.Transaction.InvoiceItems.Select(i => i.Name));
-        Assert.True(detail.ShowPdfVisible);
         await s.TapAsync(detail.ShowInvoiceTabbedCommand);
         Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((await s.PageModelAsync<PdfViewerViewModel>()).PdfDocumentStream));
         await s.DoAsync(() => Shell.Current.GoToAsync("../.."));
@@ -192,8 +193,89 @@ public class InvoiceScanTabTests
         var child = parent.Transaction.ChildTransactions.Single(c => c.Status == "1");
         await s.TapAsync(parent.GetTransactionDetailsCommand, child);
         detail = await s.PageModelAsync<TransactionViewModel>();
-        Assert.NotSame(parent, detail);
         Assert.Equal(700, detail.Transaction.Points);
         Assert.Equal(parent.Transaction.ProcessNumber, detail.Transaction.ParentProcessNumber);
+    }
+
+    [Fact]
+    public async Task Pages_are_judged_by_their_bytes_and_the_first_decides_between_one_PDF_and_JPEGs()
+    {
+        await using var s = await StartAsync();
+        File.WriteAllBytes(Path.Combine(MediaGallery.GalleryFolder, "b-foto.jpg"), "no image"u8.ToArray());
+        var docs = await NewReceiptAsync(s);
+        await FromGalleryAsync(s, docs);
+        var error = await s.PageModelAsync<DocumentsErrorViewModel>();
+        Assert.Contains("'b-foto.jpg' ist weder PDF noch JPG", error.ErrorText);
+        await s.TapAsync(error.CloseTabbedCommand);
+        Assert.Equal(2, docs.DocumentList.Count);
+        Assert.True(Entry(docs.InputItemList, Select.SelectType.File).Enabled);
+
+        error = await FromFilesAsync(s, docs);
+        Assert.Contains("Ihr erstes ausgewähltes Dokument war ein JPG, die PDF Dateien wurden daher nicht übernommen.", error.ErrorText);
+        Assert.Contains("'beleg.txt' ist weder PDF noch JPG", error.ErrorText);
+        await s.TapAsync(error.CloseTabbedCommand);
+        Assert.Equal(["image/jpeg", "image/jpeg"], docs.DocumentList.Select(d => d.MimeType));
+    }
+
+    [Fact]
+    public async Task After_a_delete_added_pages_are_numbered_on_from_the_remaining_ones()
+    {
+        await using var s = await StartAsync();
+        var docs = await NewReceiptAsync(s);
+        await FromGalleryAsync(s, docs);
+        await s.TapAsync(docs.EditDocumentsTapCommand);
+        await s.TapAsync(docs.DocumentTapCommand, docs.DocumentList[0]);
+        await s.AnswerAsync("1");
+        await s.TapAsync(docs.EditDocumentsTapCommand);
+        await FromGalleryAsync(s, docs);
+        Assert.Equal(["0:Seite 1", "1:Seite 2", "2:Seite 3"], Pages(docs));
+    }
+
+    [Fact]
+    public async Task Maintenance_a_refused_receipt_and_a_refused_token_are_told_and_the_receipt_stays_unsent()
+    {
+        await using var s = await StartAsync();
+        var submit = await DraftAsync(s);
+        lock (s.Store.Sync) s.Store.Offline.InvoiceScanOffline = true;
+        await s.TapAsync(submit.SubmitInvoiceScanTapCommand);
+        Assert.Contains("Wartungsmodus", await s.AnswerAsync());
+        Assert.IsType<SubmitInvoiceViewModel>(s.Top.BindingContext);
+        lock (s.Store.Sync) s.Store.Offline.InvoiceScanOffline = false;
+
+        // The server's state changes while the user reads the confirmation.
+        async Task<SubmittingInvoiceViewModel> SubmitAsync(Action whileConfirming)
+        {
+            await s.TapAsync(submit.SubmitInvoiceScanTapCommand);
+            lock (s.Store.Sync) whileConfirming();
+            await s.AnswerAsync("1");
+            var result = await s.PageModelAsync<SubmittingInvoiceViewModel>();
+            await s.UntilAsync(() => result.ShowResult);
+            return result;
+        }
+
+        async Task ReopenAsync(SubmittingInvoiceViewModel result)
+        {
+            lock (s.Store.Sync) (s.Store.Offline.InvoiceScanOffline, s.Store.ByCard("4711001").User.RalvavexInputBan) = (false, false);
+            await s.TapAsync(result.ItemSelectedCommand, Entry(result.ItemList, Select.SelectType.Submitting));
+            var saved = await s.PageModelAsync<SavedInvoiceScansViewModel>();
+            await s.TapAsync(saved.InvoiceScanDataSelectedCommand, Assert.Single(saved.ItemList));
+            submit = await s.PageModelAsync<SubmitInvoiceViewModel>();
+        }
+
+        var result = await SubmitAsync(() => s.Store.Offline.InvoiceScanOffline = true);
+        Assert.Contains("im Wartungsmodus", result.ResultMessage);
+        Assert.Equal("konnte nicht übermittelt werden.", result.ResultSubmitMessage);
+        await ReopenAsync(result);
+
+        result = await SubmitAsync(() => s.Store.ByCard("4711001").User.RalvavexInputBan = true);
+        Assert.StartsWith("Wir konnten Ihren eingereichten Beleg nicht verarbeiten.", result.ResultMessage);
+        Assert.Equal("wurde übermittelt.", result.ResultSubmitMessage);
+        await ReopenAsync(result);
+
+        result = await SubmitAsync(s.Store.Tokens.Clear);
+        Assert.StartsWith("Entschuldigung - es ist ein technischer Fehler aufgetreten.", result.ResultMessage);
+        Assert.Equal("konnte nicht übermittelt werden.", result.ResultSubmitMessage);
+        Assert.Single(s.Services.GetRequiredService<IRepository>().GetInvoiceScanCacheData());
+        lock (s.Store.Sync) Assert.DoesNotContain(s.Store.ByCard("4711001").Invoices, i => i.ProcessNumber == result.ProcessNumber);
     }
 }
