@@ -105,6 +105,13 @@ public sealed class WebViewStandIn : ViewStandIn
             string? value = null;
             if (match.Success && Fields.TryGetValue(match.Groups[1].Value, out var v))
                 value = request.Script.Contains(".checked") ? (v is "1" or "true" or "on" or "yes" ? "true" : "false") : v;
+            // Several reads joined with '+' (e.g. a + '|' + b): each gives its field's text, an unfilled
+            // field "" (a checkbox false), and the quoted pieces between them stay.
+            var parts = Regex.Matches(request.Script, @"(?:getElementById|getElementsByName|querySelector)\(\\*['""]#?([^'""\\]+)[^.]*\.(value|checked)|'([^']*)'");
+            if (parts.Count(p => p.Groups[1].Success) > 1)
+                value = string.Concat(parts.Select(p => !p.Groups[1].Success ? p.Groups[3].Value
+                    : p.Groups[2].Value == "checked" ? (Fields.GetValueOrDefault(p.Groups[1].Value) is "1" or "true" or "on" or "yes" ? "true" : "false")
+                    : Fields.GetValueOrDefault(p.Groups[1].Value) ?? ""));
             Console.WriteLine($"[web] script reads {(match.Success ? match.Groups[1].Value : "?")} -> {value ?? "null"}");
             request.SetResult(value!);
             return;

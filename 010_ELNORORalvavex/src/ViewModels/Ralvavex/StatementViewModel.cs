@@ -185,6 +185,8 @@ public partial class StatementViewModel : ViewModelBase
     private async Task GetTransactionDetailsAsync(Transaction value)
     {
         SelectedItem = null;
+        // Clearing the selection runs this command again with null: nothing is opened then.
+        if (value == null) return;
         await NavigationService.NavigateToAsync("Transaction",
             new ShellNavigationQueryParameters
             {
