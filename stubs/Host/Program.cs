@@ -25,7 +25,7 @@ public static class Program
 {
     private const string Help = """
         commands: tap <text> | type <n or placeholder>=<text> (fields; switches on/off, pickers item or n,
-        dates dd.MM.yyyy) | pick <row n> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
+        dates dd.MM.yyyy, sliders a number) | pick <row n> | pull | back | answer <yes|no|n|text> | push <pushId> <pushType> |
         go <route> | link <url> | form <name>=<value> | wait <ms> | show | quit
         """;
 
@@ -107,7 +107,7 @@ public static class Program
             case "tap":
                 // Texts that react to a tap come before plain labels that merely contain the text.
                 Tap(Find(_screen.Targets.OrderBy(t => t.Plain && !t.Text.StartsWith(arg, StringComparison.OrdinalIgnoreCase)), arg, t => t.Text)
-                    ?? throw new ArgumentException($"nothing to tap: {arg}"));
+                    ?? throw new ArgumentException($"nothing to tap: {arg}"), arg);
                 break;
             case "type":
                 var (name, value) = Split(arg);
@@ -120,6 +120,12 @@ public static class Program
             case "back":
                 if (_phone.IsModal || shell?.Navigation.NavigationStack.Count > 1) Watch(shell!.GoToAsync(".."));
                 else Console.WriteLine("[host] back would leave the app");
+                break;
+            case "pull":
+                // Pulling the page down: its RefreshView starts refreshing, as under a finger.
+                var refresh = _phone.Top?.GetVisualTreeDescendants().OfType<RefreshView>().FirstOrDefault(r => r.IsEnabled)
+                    ?? throw new ArgumentException("nothing to pull on this page");
+                refresh.IsRefreshing = true;
                 break;
             case "go":
                 Watch(shell!.GoToAsync(arg));
@@ -153,11 +159,20 @@ public static class Program
     private static void Watch(Task task) => task.ContinueWith(t => Console.WriteLine($"[host] {t.Exception?.GetBaseException().Message}"),
         TaskContinuationOptions.OnlyOnFaulted);
 
-    private static void Tap(Screen.Target target)
+    private static void Tap(Screen.Target target, string text)
     {
+        // A text in a label is tapped through the span that holds it, if that span reacts to taps.
+        if (target.Element is Label { FormattedText: { } formatted } label && formatted.Spans.FirstOrDefault(s =>
+                s.Text?.Contains(text, StringComparison.OrdinalIgnoreCase) == true && s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is { } span)
+        {
+            SendTapped(span.GestureRecognizers.OfType<TapGestureRecognizer>().First(), label);
+            return;
+        }
+
         switch (target.Element)
         {
-            case IButton button when target.Element is VisualElement { IsEnabled: true }: button.Clicked(); return;
+            // A finger on a button presses, lets go, and so clicks it.
+            case IButton button when target.Element is VisualElement { IsEnabled: true }: button.Pressed(); button.Released(); button.Clicked(); return;
             case MenuItem item: ((IMenuItemController)item).Activate(); return;
             case ShellSection section: ((IShellItemController)section.Parent).ProposeSection(section, true); return;
             case Screen.Row row: Pick(row); return;
@@ -214,6 +229,7 @@ public static class Program
                     : items.FindIndex(i => i.Contains(value, StringComparison.OrdinalIgnoreCase));
                 break;
             case DatePicker d: d.Date = DateTime.ParseExact(value, "dd.MM.yyyy", null); break;
+            case Slider sl: sl.Value = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
         }
     }
 

@@ -63,7 +63,7 @@ public sealed class Screen
             case ImageButton imageButton:
                 Add(sink, row, "[button]", $"({SourceName(imageButton.Source)})", imageButton);
                 return;
-            case InputView or Switch or CheckBox or Picker or DatePicker:
+            case InputView or Switch or CheckBox or Picker or DatePicker or Slider:
                 Fields.Add((View)element);
                 var (kind, value) = Field(element);
                 sink.Add($"[{kind} {Fields.Count}] {value}");
@@ -181,6 +181,7 @@ public sealed class Screen
         CheckBox c => ("check", c.IsChecked ? "on" : "off"),
         Picker p => ("picker", $"{p.Title}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "-")} (of {string.Join(" / ", p.Items)})"),
         DatePicker d => ("date", $"{d.Date:dd.MM.yyyy}"),
+        Slider s => ("slider", $"{s.Value:N0} ({s.Minimum:N0} to {s.Maximum:N0})"),
         _ => ("field", ""),
     };
 

@@ -246,6 +246,9 @@ public partial class RalvavexViewModel : ViewModelBase
 
 	private void RegisterMessages()
 	{
+		// The repository reports a refreshed status (e.g. after a cashback order) with this message.
+		WeakReferenceMessenger.Default.Register<StatusChangedMessage>(this, (_, _) => UpdateStatusData(_repository.GetStatus()?.Value));
+
 		WeakReferenceMessenger.Default.Register<LoginMessage>(this, async (_, _) =>
 		{
 			if (DeviceInfo.Platform == DevicePlatform.iOS)
