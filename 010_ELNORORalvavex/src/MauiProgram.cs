@@ -9,6 +9,7 @@ using ELNORO.Ralvavex.Services.Request;
 using ELNORO.Ralvavex.Services.Settings;
 using ELNORO.Ralvavex.ViewModels.User;
 using ELNORO.Ralvavex.Views.User;
+using Telerik.Maui.Controls.Compatibility;
 
 namespace ELNORO.Ralvavex;
 
@@ -18,6 +19,8 @@ public static class MauiProgram
     {
         var builder = MauiApp.CreateBuilder();
         builder.UseMauiApp<App>();
+        // The Telerik controls (RadBusyIndicator on the campaign page) are registered with the app.
+        builder.UseTelerik();
 
         // Services are singletons; the navigation service hands itself to every new AppShell.
         builder.Services.AddSingleton<ICachingService, CachingService>();
