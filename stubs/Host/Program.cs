@@ -25,8 +25,8 @@ public static class Program
 {
     private const string Help = """
         commands: tap <text> | type <n or placeholder>=<text> (fields; switches on/off, pickers item or n,
-        dates dd.MM.yyyy, sliders a number) | pick <row n> | pull | back | answer <yes|no|n|text> | push <pushId> <pushType> |
-        go <route> | link <url> | form <name>=<value> | wait <ms> | show | quit
+        dates dd.MM.yyyy, sliders a number) | pick <row n> | back | answer <yes|no|n|text> | push <pushId> <pushType> |
+        go <route> | link <url> | form <name>=<value> | pull (pull to refresh) | wait <ms> | show | quit
         """;
 
     private static UiThread _ui = null!;
@@ -121,18 +121,14 @@ public static class Program
                 if (_phone.IsModal || shell?.Navigation.NavigationStack.Count > 1) Watch(shell!.GoToAsync(".."));
                 else Console.WriteLine("[host] back would leave the app");
                 break;
-            case "pull":
-                // Pulling the page down: its RefreshView starts refreshing, as under a finger.
-                var refresh = _phone.Top?.GetVisualTreeDescendants().OfType<RefreshView>().FirstOrDefault(r => r.IsEnabled)
-                    ?? throw new ArgumentException("nothing to pull on this page");
-                refresh.IsRefreshing = true;
-                break;
             case "go":
                 Watch(shell!.GoToAsync(arg));
                 break;
             case "push":
                 var parts = arg.Split(' ', 2);
-                var push = new Dictionary<string, string> { ["pushId"] = parts[0], ["pushType"] = parts.ElementAtOrDefault(1) ?? "" };
+                var push = new Dictionary<string, string> { ["pushId"] = parts[0] };
+                // A push sent without a type carries no pushType key.
+                if (parts.Length > 1) push["pushType"] = parts[1];
                 // The push service reports taps from its own thread.
                 Task.Run(() => CrossFirebaseCloudMessaging.Current.RaiseNotificationTapped(new FCMNotification(push)));
                 break;
@@ -144,6 +140,11 @@ public static class Program
                     Console.WriteLine($"[web] opens {arg}");
                     ((IWebView)web).Navigated(WebNavigationEvent.NewPage, arg, WebNavigationResult.Success);
                 }
+                break;
+            case "pull":
+                // The finger pulling a list down: the platform sets the refresh view refreshing.
+                (_phone.Top?.GetVisualTreeDescendants().OfType<RefreshView>().FirstOrDefault(r => r.IsEnabled)
+                    ?? throw new ArgumentException("nothing to pull on screen")).IsRefreshing = true;
                 break;
             case "form":
                 var (field, text) = Split(arg);
