@@ -189,9 +189,15 @@ public static class Program
             case VisualElement { IsEnabled: false }: throw new ArgumentException($"{target.Text} is disabled");
         }
 
-        // A text is tapped through what holds it: the nearest element with a tap gesture, else its row.
+        // A text is tapped through what holds it: the nearest element with a tap gesture or table cell, else its row.
         for (var e = target.Element as Element; e != null && e != target.Row?.List; e = e.Parent)
         {
+            if (e is Cell cell)
+            {
+                typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(cell, null);
+                return;
+            }
+
             if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
             {
                 SendTapped(tap, view);

@@ -178,7 +178,8 @@ public static class WelvaZoServer
             var m = store.ByMemberId(req?.MemberId);
             if (m == null || !CardMatches(m, req!.CardId) || (req.ContactId != null && store.ByContact(req.ContactId) != m)) return Results.NotFound();
             if (req.EndDate < req.StartDate) return Results.BadRequest();
-            var lines = m.Bookings.Where(b => b.Date >= req.StartDate && b.Date <= req.EndDate).OrderByDescending(b => b.Date).ToList();
+            // As the platform does, EndDate's own day is left out (the app asks for the day after "Bis").
+            var lines = m.Bookings.Where(b => b.Date >= req.StartDate && b.Date < req.EndDate.Date).OrderByDescending(b => b.Date).ToList();
             int Sum(params TransactionType[] types) => lines.Where(b => types.Contains(b.TransactionType)).Sum(MemberStore.Signed);
             return Results.Ok(new Statement
             {
@@ -287,13 +288,13 @@ public static class WelvaZoServer
             var record = new CashbackOrderRecord
             {
                 OrderNumber = $"CB{DateTime.Now:yyMMdd}{store.Members.Sum(x => x.CashbackOrders.Count) + 1:D4}", Date = DateTime.Now,
-                BonusPoints = order.BonusPoints, Payout = expectedPayout, Iban = order.IBAN!.Replace(" ", "").ToUpperInvariant(), AccountOwner = order.AccountOwner,
+                BonusPoints = order.BonusPoints, Payout = order.Payout, Iban = order.IBAN!.Replace(" ", "").ToUpperInvariant(), AccountOwner = order.AccountOwner,
             };
             m.CashbackOrders.Add(record);
             m.Bookings.Add(new Booking
             {
                 Date = record.Date, Type = "Einlösung", Points = order.BonusPoints, TransactionType = TransactionType.Negativ, Status = "Gebucht",
-                ProductName = "Punkteauszahlung", OrderText = (expectedPayout / 100m).ToString("C", CultureInfo.GetCultureInfo("de-DE")), OrderNumber = record.OrderNumber,
+                ProductName = "Punkteauszahlung", OrderText = (record.Payout / 100m).ToString("C", CultureInfo.GetCultureInfo("de-DE")), OrderNumber = record.OrderNumber,
             });
             return Results.Ok(new PlaceOrderResponseData
             {

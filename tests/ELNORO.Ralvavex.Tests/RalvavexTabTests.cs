@@ -75,7 +75,8 @@ public class RalvavexTabTests
         Assert.Equal(("P-100231", "Gebucht"), (booking.TransactionItem.OrderNumber, booking.TransactionItem.SubStatus));
 
         await BackAsync(s);
-        await s.DoAsync(() => { statement.StartDate = DateTime.Today.AddDays(-730); statement.EndDate = DateTime.Today.AddDays(-720); });
+        // Von = Bis = the day before a booking: that booking is not in the range.
+        await s.DoAsync(() => { statement.StartDate = DateTime.Today.AddDays(-181); statement.EndDate = DateTime.Today.AddDays(-181); });
         await s.TapAsync(statement.UpdateDataCommand);
         Assert.Empty(statement.TransactionList);
         Assert.Equal((0, 0), (statement.GesamtsummeEinkuenfteValue, statement.GesamtsummeAbzuegeValue));
@@ -119,18 +120,18 @@ public class RalvavexTabTests
         var cashback = await OpenAsync<CashbackViewModel>(s, dash, RalvavexPageItemType.Cashback);
         Assert.Equal((CashbackState.Normal, 2500d, 18700d), (cashback.CurrentState, cashback.MinValue, cashback.MaxValue));
 
-        await s.DoAsync(() => { cashback.SliderValue = 3004; cashback.AccountHolder = "Anna Becker"; cashback.Iban = Iban; cashback.IsConfirmed = true; });
-        Assert.Equal((3000d, 15700d), (cashback.SliderValue, cashback.RestPoints));
+        await s.DoAsync(() => { cashback.SliderValue = 2704; cashback.AccountHolder = "Anna Becker"; cashback.Iban = Iban; cashback.IsConfirmed = true; });
+        Assert.Equal((2700d, 16000d), (cashback.SliderValue, cashback.RestPoints));
         await s.TapAsync(cashback.SubmitCommand);
         Assert.Equal(CashbackState.Success, cashback.CurrentState);
         var order = Assert.Single(s.Store.ByCard("4711001").CashbackOrders);
-        Assert.Equal((3000, 2700L, "DE89370400440532013000"), (order.BonusPoints, order.Payout, order.Iban));
+        Assert.Equal((2700, 2430L, "DE89370400440532013000"), (order.BonusPoints, order.Payout, order.Iban));
 
         await s.TapAsync(cashback.CloseTabbedCommand);
-        await s.UntilAsync(() => Item(dash, RalvavexPageItemType.Status).Text02 == "15.700");
+        await s.UntilAsync(() => Item(dash, RalvavexPageItemType.Status).Text02 == "16.000");
         var statement = await OpenAsync<StatementViewModel>(s, dash, RalvavexPageItemType.Status);
         await s.UntilAsync(() => statement.TransactionList?.FirstOrDefault()?.ProductName == "Punkteauszahlung");
-        Assert.Equal(-3000, statement.TransactionList[0].Points);
+        Assert.Equal(-2700, statement.TransactionList[0].Points);
 
         await BackAsync(s);
         cashback = await OpenAsync<CashbackViewModel>(s, dash, RalvavexPageItemType.Cashback);

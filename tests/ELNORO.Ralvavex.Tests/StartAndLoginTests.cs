@@ -79,12 +79,18 @@ public class StartAndLoginTests
         // The next token refresh meets the reset.
         var cache = s.Services.GetRequiredService<ICachingService>();
         cache.SetLoginValue(DateTime.UtcNow.AddMinutes(-1), "TokenValid");
-        await s.DoAsync(() => s.Services.GetRequiredService<Services.Repository.IRepository>().UpdateNewsList(true));
+        var repository = s.Services.GetRequiredService<Services.Repository.IRepository>();
+        await s.DoAsync(() => repository.UpdateNewsList(true));
 
         var status = await s.PageModelAsync<StatusViewModel>();
         Assert.Contains("Passwort wurde zurückgesetzt", status.DescriptionText);
+        // A second refresh meets the reset again and stacks no second Status page.
+        await s.DoAsync(() => repository.UpdateNewsList(true));
+        await s.SettleAsync();
+        Assert.EndsWith("/User/Status", s.Location);
         await s.TapAsync(status.Button01TabbedCommand);
         var update = await s.PageModelAsync<UpdatePasswordViewModel>();
+        Assert.Equal("Passwort aktualisieren", s.Top.Title);
         await s.DoAsync(() => update.Password = "Neu#2026");
         await s.TapAsync(update.ChangePasswordCommand);
 

@@ -236,9 +236,8 @@ public class NavigationService : INavigationService
         });
         WeakReferenceMessenger.Default.Register<PasswordResetMessage>(this, async (_, _) =>
         {
-            // This checks for InvalidToken, not PasswordReset, so a password reset is skipped
-            // while an invalid token is already recorded.
-            if (_settingsService?.User?.Status is null || !_settingsService.User.Status.Contains(UserStatus.InvalidToken))
+            // As above: only when PasswordReset is not already set, so repeated messages do not stack status pages.
+            if (_settingsService?.User?.Status is null || !_settingsService.User.Status.Contains(UserStatus.PasswordReset))
             {
                 if (_settingsService != null)
                 {

@@ -147,7 +147,7 @@ public partial class CashbackViewModel : ViewModelBase
             IsRefreshing = true;
 
             CurrentState =
-                await _repository.CashbackOrder(Iban, (int)SliderValue, (long)(EuroAmount * 100));
+                await _repository.CashbackOrder(Iban, (int)SliderValue, (long)Math.Round(EuroAmount * 100));
         }
         catch (Exception)
         {

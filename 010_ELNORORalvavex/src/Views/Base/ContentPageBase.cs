@@ -8,6 +8,12 @@ namespace ELNORO.Ralvavex.Views.Base;
 /// </summary>
 public class ContentPageBase : ContentPage
 {
+    public ContentPageBase()
+    {
+        // The header shows the view model's title.
+        SetBinding(TitleProperty, new Binding(nameof(IViewModelBase.Title)));
+    }
+
     public IViewModelBase? ViewModel
     {
         get => BindingContext as IViewModelBase;
