@@ -457,7 +457,7 @@ public static class WelvaZoServer
     private static Transaction ToTransaction(Booking b) => new()
     {
         Id = b.Id, Date = b.Date, Type = b.Type, Points = MemberStore.Signed(b), QualFlag = b.QualFlag, Status = b.Status, SubStatus = b.SubStatus,
-        Bonuscode = b.Bonuscode, ProductName = b.ProductName ?? b.Type ?? "", OrderText = b.OrderText, OrderNumber = b.OrderNumber,
+        Bonuscode = b.Bonuscode, ProductName = b.ProductName ?? b.Type, OrderText = b.OrderText, OrderNumber = b.OrderNumber,
         GoodwillReason = b.GoodwillReason, TransactionType = b.TransactionType,
     };
 

@@ -60,6 +60,7 @@ public class ConverterTests
         Assert.Contains("charset=\"utf-8\"", html);
 
         Assert.Equal(string.Empty, "".AddHtmlBodyUtf8());
+        Assert.Equal(string.Empty, ((string)null).AddHtmlBodyUtf8());
         Assert.Contains(".btn-container", "x".AddHtmlBodyUtf8(type: 1));
         Assert.Contains("body { color: red; }", "x".AddHtmlBodyUtf8("body { color: red; }"));
     }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using ELNORO.Ralvavex.Models.InvoiceScan;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.ViewModels.Base;
@@ -98,6 +99,14 @@ public class InvoiceScanTabTests
         await s.TapAsync(docs.EditDocumentsTapCommand);
         await s.TapAsync(docs.DocumentTapCommand, first);
         Assert.Equal(Jpeg, (await s.PageModelAsync<ImageViewModel>()).Image);
+        // A double tap zooms the page in, the next one back out.
+        var zoom = s.OnUi(() => s.Top.GetVisualTreeDescendants().OfType<Controls.PinchToZoomContainer>().Single());
+        foreach (var scale in new[] { 4d, 1d })
+        {
+            await s.DoAsync(() => typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
+                .Invoke(zoom.GestureRecognizers.OfType<TapGestureRecognizer>().Single(), [zoom, null]));
+            await s.UntilAsync(() => zoom.Content.Scale == scale);
+        }
 
         docs = await NewReceiptAsync(s);
         var error = await FromFilesAsync(s, docs);
@@ -156,6 +165,11 @@ public class InvoiceScanTabTests
         Assert.StartsWith("Vielen Dank! Ihr Beleg wird derzeit bearbeitet.", result.ResultMessage);
         lock (s.Store.Sync)
             Assert.Equal(2, s.Store.ByCard("4711001").Invoices.Single(i => i.ProcessNumber == result.ProcessNumber).Documents.Count);
+
+        // Shown again, the page does not send the receipt again.
+        lock (s.Store.Sync) s.Store.Offline.InvoiceScanOffline = true;
+        await s.TapAsync(result.AppearAsyncCommand);
+        Assert.StartsWith("Vielen Dank! Ihr Beleg wird derzeit bearbeitet.", result.ResultMessage);
         Assert.Empty(s.Services.GetRequiredService<IRepository>().GetInvoiceScanCacheData());
     }
 

@@ -63,13 +63,16 @@ public class RalvavexTabTests
         var statement = await OpenAsync<StatementViewModel>(s, dash, RalvavexPageItemType.Status);
         await s.UntilAsync(() => !statement.IsRefreshing);
 
+        // A booking with neither product name nor order text has no name; the chosen range stays.
+        Change(s, m => m.Bookings.Add(new Booking { Date = DateTime.Today.AddDays(-270), Points = 50, TransactionType = ServerType.Positiv }));
         await s.DoAsync(() => { statement.StartDate = DateTime.Today.AddDays(-310); statement.EndDate = DateTime.Today.AddDays(-240); });
         await s.TapAsync(statement.UpdateDataCommand);
-        Assert.Equal(["Ralvaclean 10 l", "Thermobecher"], statement.TransactionList.Select(t => t.ProductName));
-        Assert.Equal((3100, -1500), (statement.GesamtsummeEinkuenfteValue, statement.GesamtsummeAbzuegeValue));
+        Assert.Equal(["Ralvaclean 10 l", null, "Thermobecher (1 Stück)"], statement.TransactionList.Select(t => t.FullName));
+        Assert.Equal((3150, -1500), (statement.GesamtsummeEinkuenfteValue, statement.GesamtsummeAbzuegeValue));
+        Assert.Equal(DateTime.Today.AddDays(-240), statement.EndDate.Date);
 
         // A tap selects the row; clearing the selection afterwards opens nothing more.
-        await s.DoAsync(() => statement.SelectedItem = statement.TransactionList[1]);
+        await s.DoAsync(() => statement.SelectedItem = statement.TransactionList[2]);
         var booking = await s.PageModelAsync<ViewModels.Ralvavex.TransactionViewModel>();
         Assert.EndsWith("/Statement/Transaction", s.Location);
         Assert.Equal(("P-100231", "Gebucht"), (booking.TransactionItem.OrderNumber, booking.TransactionItem.SubStatus));
@@ -169,12 +172,17 @@ public class RalvavexTabTests
             return await OpenAsync<CashbackViewModel>(s, dash, RalvavexPageItemType.Cashback);
         }
 
-        Change(s, m => m.User.RalvavexBurn = false);
-        Assert.Equal(CashbackState.RalvavexBurnError, (await OpenAsync<CashbackViewModel>(s, dash, RalvavexPageItemType.Cashback)).CurrentState);
+        // A failed first load is loaded again by the retry.
+        var tokens = s.OnUi(() => { lock (s.Store.Sync) { var all = s.Store.Tokens.ToList(); s.Store.Tokens.Clear(); return all; } });
+        var cashback = await OpenAsync<CashbackViewModel>(s, dash, RalvavexPageItemType.Cashback);
+        Assert.Equal(CashbackState.ErrorUserData, cashback.CurrentState);
+        Change(s, m => { m.User.RalvavexBurn = false; tokens.ForEach(t => s.Store.Tokens.Add(t.Key, t.Value)); });
+        await s.TapAsync(cashback.RetryLoadDataCommand);
+        Assert.Equal(CashbackState.RalvavexBurnError, cashback.CurrentState);
 
         // Too few points are told before a waiting time.
         Change(s, m => { m.User.RalvavexBurn = true; m.Bookings.Add(Booked(17000)); m.CashbackOrders.Add(new CashbackOrderRecord { Date = DateTime.Now.AddDays(-100) }); });
-        var cashback = await Reopen();
+        cashback = await Reopen();
         Assert.Equal((CashbackState.NotEnoughPoints, 1700d), (cashback.CurrentState, cashback.ActPoints));
 
         Change(s, m => m.Bookings.RemoveAt(m.Bookings.Count - 1));

@@ -156,6 +156,7 @@ public class RewardsAndMoreTabTests
         await SelectAsync(s, more, NavType.Law);
         var legal = await s.PageModelAsync<LegalViewModel>();
         await s.UntilAsync(() => legal.Pages?.Count == 6);
+        Assert.False(legal.IsBusy);
         Assert.Contains("Beispiel GmbH", legal.Pages[0].Html);
         Assert.Contains("Teilnahmebedingungen Ralvavex", legal.Pages[3].Html);
         await s.DoAsync(() => Shell.Current.GoToAsync(".."));

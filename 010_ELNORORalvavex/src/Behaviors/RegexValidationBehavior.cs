@@ -39,10 +39,8 @@ namespace ELNORO.Ralvavex.Behaviors
                 var newCharacter = e.NewTextValue.Last();
                 if (!AllowedCharactersRegex.IsMatch(newCharacter.ToString()))
                 {
-                    // With no old text there is nothing to restore, so the rejected first
-                    // character stays until the full check below.
-                    if (e.OldTextValue != null)
-                        entry.Text = e.OldTextValue;
+                    // With no old text the entry goes back to empty.
+                    entry.Text = e.OldTextValue ?? string.Empty;
 
                     return;
                 }

@@ -134,13 +134,16 @@ namespace ELNORO.Ralvavex.Classes
         }
 
         /// <summary>
-        /// Expects FromFile to yield a StreamImageSource whose stream is a MemoryStream; any other
-        /// type fails the cast with InvalidCastException.
+        /// Reads the bytes of an image file packaged with the app.
         /// </summary>
         public static async Task<byte[]> ToResourceImageByteArray(this string imageName)
         {
-            await using (var memoryStream = (MemoryStream)await ((StreamImageSource)ImageSource.FromFile(imageName)).Stream(CancellationToken.None))   
+            await using var stream = await FileSystem.OpenAppPackageFileAsync(imageName);
+            await using (var memoryStream = new MemoryStream())
+            {
+                await stream.CopyToAsync(memoryStream);
                 return memoryStream.ToArray();
+            }
         }
 
         public static string AddHtmlBodyUtf8(this string? value, string? css = null, int type = 0)
@@ -150,7 +153,7 @@ namespace ELNORO.Ralvavex.Classes
 
         public static string EncodeToUtf8(this string value)
         {
-            byte[] stringBytes = System.Text.Encoding.Default.GetBytes(value);
+            byte[] stringBytes = System.Text.Encoding.Default.GetBytes(value ?? string.Empty);
             return System.Text.Encoding.UTF8.GetString(stringBytes);
         }
 
@@ -174,7 +177,7 @@ namespace ELNORO.Ralvavex.Classes
             // Colours are read from the app resources on every call, so a changed resource applies
             // to the next page built. The fallbacks are used only when a key is missing.
             var colorTextDefault = GetColorFromResource("PrimaryColor", "#10384f");
-            var colorTextDark = GetColorFromResource("PrimaryColorDark", "#FFFFF");
+            var colorTextDark = GetColorFromResource("PrimaryColorDark", "#FFFFFF");
             var colorWelvaZo = GetColorFromResource("WelvaZoColor", "#D30F4B");
             var colorBackDefault = GetColorFromResource("BackgroundColor", "#FFFFFF");
             var colorBackDark = GetColorFromResource("BackgroundColorDark", "#000000");

@@ -32,13 +32,16 @@ namespace ELNORO.Ralvavex.Controls
 
         void OnTapped(object sender, EventArgs e)
         {
-            if (Scale > MinScale)
+            if (Content.Scale > MinScale)
             {
+                currentScale = MinScale;
+                xOffset = yOffset = 0;
                 Content.ScaleTo(MinScale, 250, Easing.CubicInOut);
                 Content.TranslateTo(0, 0, 250, Easing.CubicInOut);
             }
             else
             {
+                currentScale = MaxScale;
                 AnchorX = AnchorY = 0.5;
                 Content.ScaleTo(MaxScale, 250, Easing.CubicInOut);
             }

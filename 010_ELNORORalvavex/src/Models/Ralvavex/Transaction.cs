@@ -18,8 +18,7 @@ namespace ELNORO.Ralvavex.Models.Ralvavex
 		{
 			get
 			{
-				// If ProductName is null, the append below still yields text, but Trim would throw
-				// when OrderText is also empty.
+				// With neither ProductName nor OrderText the name stays null.
 				string name = ProductName;
 
 				if (!string.IsNullOrEmpty(OrderText))
@@ -27,7 +26,7 @@ namespace ELNORO.Ralvavex.Models.Ralvavex
 					name += $" ({OrderText})";
 				}
 
-				return name.Trim();
+				return name?.Trim();
 			}
 		}
 

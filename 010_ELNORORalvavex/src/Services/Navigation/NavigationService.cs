@@ -85,17 +85,16 @@ public class NavigationService : INavigationService
 
 
     /// <summary>
-    /// Navigates back to parent page
+    /// Navigates back to the root page
     /// </summary>
     public Task PopToRootAsync()
     {
         try
         {
-            // The loop returns on its first pass, so this pops at most one page, not the whole
-            // stack.
-            for (var i = 0; i < Shell.Current.Navigation.NavigationStack.Count; i++)
+            // One navigation pops every pushed page; with nothing pushed there is nothing to do.
+            if (Shell.Current.Navigation.NavigationStack.Count > 1)
             {
-                return Shell.Current.GoToAsync("..");
+                return Shell.Current.GoToAsync(RouteToRoot());
             }
         }
         catch

@@ -131,11 +131,11 @@ namespace ELNORO.Ralvavex.Services.Repository
 
             // The cache is read again because UpdateNewsListCache may have just replaced it. If
             // the service was unreachable, the refresh reports success without fetching, and this
-            // returns the older cached list.
+            // returns the older cached list, or null when nothing was cached.
             cacheData = cachingService.GetNewsList();
             TriggerNewsListNewCount(false);
 
-            return cacheData.Value;
+            return cacheData?.Value;
         }
 
         /// <summary>
@@ -325,7 +325,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             var cacheData = cachingService.GetAppList();
 
             if (forceUpdate || cacheData == null ||
-                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.NewsUpdateInterval))
+                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.AppUpdateInterval))
             {
                 var result = await UpdateAppListCache();
                 if (!result)
@@ -334,7 +334,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 }
             }
 
-            return cachingService.GetAppList().Value;
+            return cachingService.GetAppList()?.Value;
         }
 
         #endregion
@@ -1204,7 +1204,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 }
             }
 
-            return cachingService.GetInvoiceTransactions().Value;
+            return cachingService.GetInvoiceTransactions()?.Value;
         }
 
         #endregion
@@ -1602,7 +1602,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             // The platform status is checked first. Without connectivity, or while the platform is
             // offline, nothing is sent and its display text is returned.
             var status = await requestService.GetPlatformStatus(false);
-            if (status.Connectivity && status != null && !status.PlatformOffline)
+            if (status != null && status.Connectivity && !status.PlatformOffline)
             {
                 var result = await requestService.ActivityCreate(activity);
                 return new ActivityCreateResult()
@@ -1618,7 +1618,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 return new ActivityCreateResult()
                 {
                     Result = false,
-                    Text = status.DisplayText,
+                    Text = status?.DisplayText,
                 };
             }
         }
@@ -1633,7 +1633,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             // Same gate as ActivityCreate, but the offline text is chosen here. A missing
             // connection comes first, then any platform text, then a default maintenance text.
             var status = await requestService.GetPlatformStatus(false);
-            if (status.Connectivity && status != null && !status.PlatformOffline)
+            if (status != null && status.Connectivity && !status.PlatformOffline)
             {
                 var result = await requestService.ActivityCreate(activity);
                 return new ActivityCreateResult()
@@ -1650,7 +1650,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 return new ActivityCreateResult()
                 {
                     Result = false,
-                    Text = !status.Connectivity ?  "Keine Verbindung möglich! Bitte überprüfen Sie ihre Internetverbindung und versuchen Sie es dann erneut." :
+                    Text = status?.Connectivity != true ?  "Keine Verbindung möglich! Bitte überprüfen Sie ihre Internetverbindung und versuchen Sie es dann erneut." :
                         !string.IsNullOrWhiteSpace(status.PlatformText) ? status.PlatformText : "Das Kunden-System befindet sich aktuell im Wartungsmodus. Bitte versuchen Sie es später noch einmal.",
                 };
             }
@@ -1666,7 +1666,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             // Same platform gate and texts as PromotionCode, but the data goes to the cashback
             // endpoint.
             var status = await requestService.GetPlatformStatus(false);
-            if (status.Connectivity && status != null && !status.PlatformOffline)
+            if (status != null && status.Connectivity && !status.PlatformOffline)
             {
                 var result = await requestService.Cashback(cashback);
                 return new ActivityCreateResult()
@@ -1683,7 +1683,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                 return new ActivityCreateResult()
                 {
                     Result = false,
-                    Text = !status.Connectivity ?  "Keine Verbindung möglich! Bitte überprüfen Sie ihre Internetverbindung und versuchen Sie es dann erneut." :
+                    Text = status?.Connectivity != true ?  "Keine Verbindung möglich! Bitte überprüfen Sie ihre Internetverbindung und versuchen Sie es dann erneut." :
                         !string.IsNullOrWhiteSpace(status.PlatformText) ? status.PlatformText : "Das Kunden-System befindet sich aktuell im Wartungsmodus. Bitte versuchen Sie es später noch einmal.",
                 };
             }

@@ -358,10 +358,9 @@ public class RequestService : IRequestService
     {
         try
         {
-            // Invoice uploads get 240 s instead of the 60 s default. A caught exception is
-            // reported as SubmitInvoiceResult.Error, but a failure inside Post yields
-            // default(SubmitInvoiceResult) instead.
-            return await Post<SubmitInvoiceResult>("InvoiceScan/SubmitInvoice/", invoiceScanData, TimeSpan.FromSeconds(240));
+            // Invoice uploads get 240 s instead of the 60 s default. A failure inside Post yields
+            // null, which is reported as SubmitInvoiceResult.Error, as a caught exception is.
+            return await Post<SubmitInvoiceResult?>("InvoiceScan/SubmitInvoice/", invoiceScanData, TimeSpan.FromSeconds(240)) ?? SubmitInvoiceResult.Error;
         }
         catch (Exception)
         {
@@ -501,14 +500,14 @@ public class RequestService : IRequestService
     }
 
     /// <summary>
-    /// Returns null for an empty URL, a non-HTTP(S) scheme or a failed download. The request uses
+    /// Returns null for an empty or malformed URL, a non-HTTP(S) scheme or a failed download. The request uses
     /// the shared client but sends no Basic credentials and uses no custom timeout.
     /// </summary>
     public async Task<byte[]?> DownloadData(string url)
     {
         if (string.IsNullOrEmpty(url)) return null;
 
-        var uri = new Uri(url);
+        if (!Uri.TryCreate(url, UriKind.Absolute, out var uri)) return null;
         // The scheme check keeps file: and other non-web URIs from being fetched.
         if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) return null;
 
@@ -565,8 +564,8 @@ public class RequestService : IRequestService
             var responseStr = await response.Content.ReadAsStringAsync(cts.Token);
             
             // A body of the literal "null" (in any letter case) maps to default before
-            // deserializing, so callers get null for reference types, false for bool and the
-            // default enum value for SubmitInvoiceResult.
+            // deserializing, so callers get null for reference types and nullable values, and
+            // false for bool.
             if (responseStr.ToLower().Equals("null")) return default;
 
             return JsonConvert.DeserializeObject<T>(responseStr);

@@ -85,11 +85,16 @@ public partial class DocumentsViewModel : ViewModelBase
             if (!MediaGallery.CheckCapturePhotoSupport())
             {
                 await Shell.Current.DisplayAlert("Fehler", "Keine Kamera vorhanden", "Okay");
+                _action = null;
                 return;
             }
 
             var status = await Permissions.RequestAsync<Permissions.Camera>();
-            if (status != PermissionStatus.Granted) return;
+            if (status != PermissionStatus.Granted)
+            {
+                _action = null;
+                return;
+            }
 
             await ScanPage();
         }
@@ -151,6 +156,8 @@ public partial class DocumentsViewModel : ViewModelBase
     private async Task ScanPage()
     {
         var photo = await MediaGallery.CapturePhotoAsync();
+        // A cancelled camera gives no photo: the capture ends without asking for another page.
+        if (photo == null) return;
         using (photo)
         {
             using var cts = new CancellationTokenSource();
@@ -289,7 +296,8 @@ public partial class DocumentsViewModel : ViewModelBase
             FileTypes = fileTypes
         });
         var fileData = new List<InvoiceFile>();
-        foreach (var file in fileList)
+        // A cancelled picker returns null: nothing is added then.
+        foreach (var file in fileList ?? [])
         {
             using var cts = new CancellationTokenSource();
 

@@ -90,7 +90,11 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
                 // immediately.
                 await Task.Delay(SettingsService.ShortDelay);
             }
-            
+
+            // A receipt that is being or has been submitted is not sent again when the page
+            // reappears; new navigation data hides the result and allows the next submission.
+            if (IsBusy || ShowResult) return;
+
             await SubmitInvoice();
         }
         
@@ -117,8 +121,8 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
         }
 
         /// <summary>
-        /// Runs on every appearance, so each time the page is shown the receipt is submitted again.
-        /// It relies on ApplyQueryAttributes having set _invoiceScanData first.
+        /// Runs on an appearance while no result is shown. It relies on ApplyQueryAttributes having
+        /// set _invoiceScanData first.
         /// </summary>
         private async Task SubmitInvoice()
         {

@@ -137,18 +137,20 @@ public partial class TransactionViewModel : ViewModelBase
                 {
                     ShowHeadline = true;
                     ShowButton = true;
+                    ShowSplitt = false;
                 }
                 else if (viewtransaction.Status == "5")
                 {
                     ShowHeadline = false;
                     ShowButton = false;
-                    // This is the only place that sets ShowSplitt, and only for status "5".
+                    // Only status "5" shows the split section.
                     ShowSplitt = true;
                 }
                 else
                 {
                     ShowHeadline = false;
                     ShowButton = false;
+                    ShowSplitt = false;
                 }
 
                 ShowDismissed = viewtransaction.Status == "3";

@@ -75,8 +75,8 @@ public partial class LegalViewModel : ViewModelBase
       CacheData<List<Term>>? localData = _repository.GetTermsAndConditions();
       data = localData?.Value;
     }
-    // IsBusy is set to true above and is never reset in this type.
     UpdateData(data);
+    IsBusy = false;
   }
 
   private void UpdateData(List<Term>? list)

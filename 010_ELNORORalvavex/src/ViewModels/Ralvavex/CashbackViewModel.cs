@@ -118,7 +118,7 @@ public partial class CashbackViewModel : ViewModelBase
                 restriction.AllowedQuantity <= 0)
             {
                 await Shell.Current.DisplayAlert("Cashback",
-                    $"Das Einlösen von Punkten ist nur alle 180 Tage möglich. Bitte warten Sie {restriction.WaitingDays} Tage bis zur nächsten Einlösung! Bei Fragen wenden Sie sich bitte an unser Service Center unter {SettingsService.ServiceCenterNr}.",
+                    $"Das Einlösen von Punkten ist nur alle 180 Tage möglich. Bitte warten Sie {restriction?.WaitingDays} Tage bis zur nächsten Einlösung! Bei Fragen wenden Sie sich bitte an unser Service Center unter {SettingsService.ServiceCenterNr}.",
                     "Okay");
                 return;
             }
@@ -207,6 +207,7 @@ public partial class CashbackViewModel : ViewModelBase
     [RelayCommand]
     private async Task RetryLoadDataAsync()
     {
+        _initialized = false;
         await AppearAsync();
     }
 
@@ -250,8 +251,14 @@ public partial class CashbackViewModel : ViewModelBase
 
     public override async Task AppearAsync()
     {
-        // The data loads only once per instance; RetryLoadDataAsync calls this method and
-        // therefore does nothing once the flag is set.
+        // The theme handler removed in DisappearAsync follows the theme again.
+        if (Application.Current is not null)
+        {
+            Application.Current.RequestedThemeChanged -= OnRequestedThemeChanged;
+            Application.Current.RequestedThemeChanged += OnRequestedThemeChanged;
+        }
+
+        // The data loads only once per instance; RetryLoadDataAsync clears the flag to load again.
         if (_initialized)
         {
             return;
@@ -343,8 +350,7 @@ public partial class CashbackViewModel : ViewModelBase
 
     public override Task DisappearAsync()
     {
-        // The handler added in the constructor is removed here; a later appearance does not add it
-        // again.
+        // The handler added in the constructor is removed here; AppearAsync adds it again.
         if (Application.Current is not null)
         {
             Application.Current.RequestedThemeChanged -= OnRequestedThemeChanged;

@@ -153,7 +153,7 @@ public partial class StatementViewModel : ViewModelBase
             StartDate = startOfCurrentMonth;
             StartMaximumDate = DateTime.Now;
             StartMinimumDate = DateTime.Now.AddYears(-3);
-            EndDate = now;
+            EndDate = statement?.EndDate ?? now;
             EndMinimumDate = DateTime.Now.AddYears(-3);
             EndMaximumDate = DateTime.Now;
             if (statement != null)

@@ -63,7 +63,7 @@ public partial class TransactionViewModel : ViewModelBase
         try
         {
             // Populate content for entry
-            if (String.IsNullOrWhiteSpace(TransactionItem.SubStatus))
+            if (TransactionItem != null && String.IsNullOrWhiteSpace(TransactionItem.SubStatus))
             {
                 TransactionItem.SubStatus = TransactionItem.Status;
             }
