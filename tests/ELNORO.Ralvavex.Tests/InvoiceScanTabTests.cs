@@ -184,8 +184,9 @@ public class InvoiceScanTabTests
         await s.DoAsync(() => { list.EndDate = DateTime.Today.AddDays(-300); list.StartDate = DateTime.Today.AddDays(-400); });
         await s.UntilAsync(() => !list.IsRefreshing);
         Assert.Empty(list.ItemList);
+        Assert.Equal(DateTime.Today.AddDays(-300), list.EndDate.Date);
 
-        await s.DoAsync(() => list.StartDate = DateTime.Today.AddDays(-60));
+        await s.DoAsync(() => { list.EndDate = DateTime.Today; list.StartDate = DateTime.Today.AddDays(-60); });
         await s.UntilAsync(() => list.ItemList.Count == 6);
 
         await s.TapAsync(list.ShowInfoCommand);

@@ -150,9 +150,9 @@ public partial class TransactionsViewModel : ViewModelBase
 	}
 
 	/// <summary>
-	/// Null or empty data gives an empty list with a range from the first of the current month to
-	/// now. With data, the cached range is restored and the pickers allow three years back up to
-	/// today.
+	/// Null data gives an empty list with a range from the first of the current month to now;
+	/// empty data keeps its range. With data, the cached range is restored and the pickers allow
+	/// three years back up to today.
 	/// </summary>
 	private void UpdateModel(InvoiceTransactionCacheData statement)
 	{
@@ -162,7 +162,7 @@ public partial class TransactionsViewModel : ViewModelBase
 			StartDate = statement?.StartDate ?? new DateTime(currentDate.Year, currentDate.Month, 1);
 			StartMaximumDate = DateTime.Now;
 			StartMinimumDate = DateTime.Now.AddYears(-3);
-			EndDate = currentDate;
+			EndDate = statement?.EndDate ?? currentDate;
 			EndMinimumDate = DateTime.Now.AddYears(-3);
 			EndMaximumDate = DateTime.Now;
 
