@@ -500,8 +500,8 @@ public class RequestService : IRequestService
     }
 
     /// <summary>
-    /// Returns null for an empty or malformed URL, a non-HTTP(S) scheme or a failed download. The request uses
-    /// the shared client but sends no Basic credentials and uses no custom timeout.
+    /// Returns null for an empty or malformed URL, a non-HTTP(S) scheme or a failed download. The
+    /// request uses the shared client but sends no Basic credentials and uses no custom timeout.
     /// </summary>
     public async Task<byte[]?> DownloadData(string url)
     {
