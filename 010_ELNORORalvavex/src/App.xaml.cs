@@ -7,6 +7,7 @@ using Plugin.Firebase.CloudMessaging;
 using ELNORO.Ralvavex.Classes;
 using ELNORO.Ralvavex.Messages;
 using ELNORO.Ralvavex.Models;
+using ELNORO.Ralvavex.Resources.Styles;
 using ELNORO.Ralvavex.Services.Navigation;
 using ELNORO.Ralvavex.Services.Repository;
 using ELNORO.Ralvavex.Services.Settings;
@@ -36,7 +37,7 @@ public partial class App : Application
                 InitializeComponent();
 
                 // The styles read the colours merged above, so they are merged after them.
-                Resources.MergedDictionaries.Add(new __XamlGeneratedCode__.__Type353E0ABA80D19C2C());
+                Resources.MergedDictionaries.Add(new Styles());
             }
             catch
             {

@@ -13,6 +13,6 @@ public partial class DocumentsView : ContentPageBase
         BindingContext = viewModel;
         InitializeComponent();
         // The popup's content inherits the page's view model as its binding context.
-        InputPopup.Content = (View)new InvoceScanDocumentsPopupTemplate().CreateContent();
+        InputPopup.Content = (View)new InvoiceScanDocumentsPopupTemplate().CreateContent();
     }
 }

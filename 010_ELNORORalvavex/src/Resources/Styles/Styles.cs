@@ -6,15 +6,15 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Xaml.Internals;
 using Microsoft.Maui.Graphics;
 
-namespace __XamlGeneratedCode__
+namespace ELNORO.Ralvavex.Resources.Styles
 {
-    public partial class __Type353E0ABA80D19C2C : ResourceDictionary
+    public partial class Styles : ResourceDictionary
     {
         /// <summary>
         /// The app's styles (Resources/Styles/Styles.xaml); the colours they name must already be in
         /// the application's resources.
         /// </summary>
-        public __Type353E0ABA80D19C2C()
+        public Styles()
         {
             InitializeComponent();
         }

@@ -4,7 +4,7 @@ namespace ELNORO.Ralvavex.Views.InvoiceScan {
     using Microsoft.Maui.Controls;
     using Microsoft.Maui.Graphics;
 
-    public partial class TransactionsView : global::ELNORO.Ralvavex.Views.Base.ContentPageBase {
+    public partial class TransactionsView : Base.ContentPageBase {
 
         private sealed partial class TransactionRowTemplate {
 

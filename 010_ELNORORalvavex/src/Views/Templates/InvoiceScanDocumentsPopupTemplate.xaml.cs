@@ -1,12 +1,12 @@
 namespace ELNORO.Ralvavex.Views.Templates;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
-public partial class InvoceScanDocumentsPopupTemplate : Microsoft.Maui.Controls.DataTemplate
+public partial class InvoiceScanDocumentsPopupTemplate : Microsoft.Maui.Controls.DataTemplate
 {
 	/// <summary>
 	/// Code-behind for the popup layout; its XAML binds to DocumentsViewModel.
 	/// </summary>
-	public InvoceScanDocumentsPopupTemplate()
+	public InvoiceScanDocumentsPopupTemplate()
 	{
 	// Builds the XAML layout; without it the template renders nothing.
 	InitializeComponent();
