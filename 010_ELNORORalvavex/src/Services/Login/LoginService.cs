@@ -111,14 +111,14 @@ internal class LoginService : ILoginService
     {
         // Resolved here rather than injected; the settings service and repository may not be
         // registered, so both are null-checked.
-        var _settings = _serviceProvider.GetService<ISettingsService>();
-        var _repository = _serviceProvider.GetService<IRepository>();
+        var settings = _serviceProvider.GetService<ISettingsService>();
+        var repository = _serviceProvider.GetService<IRepository>();
 
         // The push token is unregistered first, while the stored credentials are still present.
-        if (_settings != null && !string.IsNullOrEmpty(_settings.PushToken) && _repository != null)
+        if (settings != null && !string.IsNullOrEmpty(settings.PushToken) && repository != null)
         {
-            _repository.UnRegisterPush(_settings.PushToken);
-            _settings.PushToken = null;
+            repository.UnRegisterPush(settings.PushToken);
+            settings.PushToken = null;
         }
         // Credentials are cleared and logout is announced only when the cache deletion reports
         // success.
@@ -127,10 +127,10 @@ internal class LoginService : ILoginService
             UserPassword = null;
             UserName = null;
             SecurityToken = null;
-            _settings?.InitSettings();
-            if (_repository != null && DeviceInfo.Current.Platform == DevicePlatform.iOS)
+            settings?.InitSettings();
+            if (repository != null && DeviceInfo.Current.Platform == DevicePlatform.iOS)
             {
-                _repository.DeleteNewCount();
+                repository.DeleteNewCount();
             }
             WeakReferenceMessenger.Default.Send(new LogoutMessage("Logout"));
         }

@@ -228,7 +228,7 @@ public class NavigationService : INavigationService
             {
                 if (_settingsService != null)
                 {
-                    _repository.UpdateUserStatus([UserStatus.InvalidToken]); ;
+                    _repository.UpdateUserStatus([UserStatus.InvalidToken]);
                     await NavigateToAsync(RouteToRoot() + "/User/Status");
                 }
             }
@@ -240,7 +240,7 @@ public class NavigationService : INavigationService
             {
                 if (_settingsService != null)
                 {
-                    _repository.UpdateUserStatus([UserStatus.PasswordReset]); ;
+                    _repository.UpdateUserStatus([UserStatus.PasswordReset]);
                     await NavigateToAsync(RouteToRoot() + "/User/Status");
                 }
             }

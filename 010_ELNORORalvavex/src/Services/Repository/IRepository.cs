@@ -364,7 +364,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         void AddOrUpdateInvoiceScanCacheData(InvoiceScanGuiDataWithDocuments data);
 
         /// <summary>
-        /// Deltes the cached invoice scan data and the documents
+        /// Deletes the cached invoice scan data and the documents
         /// </summary>
         /// <param name="id">Guid id of the invoice scan</param>
         void DeleteInvoiceScanCacheData(Guid id);
@@ -388,7 +388,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// If invoice scan items are not yet submitted and have no existing record in the database,
         /// then they are saved temporarily in the local storage. This allows the user to
         /// add more invoice scan item and resubmit them again in a batch.
-        /// This method retreives the temp cache data of a specific invoice scan document.
+        /// This method retrieves the temp cache data of a specific invoice scan document.
         /// </summary>
         /// <param name="id">Guid id of the document</param>
         /// <returns>Returns a DocumentTempCacheData object with the invoice scan document</returns>

@@ -101,8 +101,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public CacheData<List<NewsItem>> GetNewsList()
         {
-            var result = cachingService.GetNewsList();
-            return result;
+            return cachingService.GetNewsList();
         }
 
         /// <summary>
@@ -311,8 +310,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public CacheData<List<App>> GetAppList()
         {
-            var result = cachingService.GetAppList();
-            return result;
+            return cachingService.GetAppList();
         }
 
         /// <summary>
@@ -325,7 +323,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             var cacheData = cachingService.GetAppList();
 
             if (forceUpdate || cacheData == null ||
-                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.AppUpdateInterval))
+                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.AppListUpdateInterval))
             {
                 var result = await UpdateAppListCache();
                 if (!result)
@@ -350,7 +348,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             var cacheData = cachingService.GetAppList();
 
             if (forceUpdate || cacheData == null ||
-                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.AppUpdateInterval))
+                cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.AppListUpdateInterval))
             {
                 var result = await UpdateAppListCache();
                 WeakReferenceMessenger.Default.Send(new AppListChangedMessage(result));
@@ -397,8 +395,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public CacheData<AppVersion> GetAppUpdate()
         {
-            var result = cachingService.GetAppUpdate();
-            return result;
+            return cachingService.GetAppUpdate();
         }
 
         /// <summary>
@@ -407,16 +404,13 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public async Task<AppVersion> GetUpdatedAppUpdate()
         {
+            var result = await UpdateAppUpdateCache();
+            if (!result)
             {
-                var result = await UpdateAppUpdateCache();
-                if (!result)
-                {
-                    return null;
-                }
+                return null;
             }
 
-            var appVersion = cachingService.GetAppUpdate();
-            return appVersion?.Value;
+            return cachingService.GetAppUpdate()?.Value;
         }
         #endregion
 
@@ -486,8 +480,7 @@ namespace ELNORO.Ralvavex.Services.Repository
 
         public CacheData<List<Term>> GetTermsAndConditions()
         {
-            var result = cachingService.GetTermsAndConditions();
-            return result;
+            return cachingService.GetTermsAndConditions();
         }
 
         public async Task<List<Term>> GetUpdatedTermsAndConditions()
@@ -648,7 +641,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             if (forceUpdate || cacheData == null ||
                 cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.RewardsUpdateInterval))
             {
-                var result = await UpdatedRewardsCache();
+                var result = await UpdateRewardsCache();
                 if (!result)
                 {
                     return null;
@@ -669,7 +662,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             if (forceUpdate || cacheData == null ||
                 cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.RewardsUpdateInterval))
             {
-                var result = await UpdatedRewardsCache();
+                var result = await UpdateRewardsCache();
                 WeakReferenceMessenger.Default.Send(new RewardsChangedMessage(result));
             }
             else
@@ -682,7 +675,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// Same token flow as the news refresh: unreachable or a null response both leave the cache
         /// as it is and return true.
         /// </summary>
-        private async Task<bool> UpdatedRewardsCache()
+        private async Task<bool> UpdateRewardsCache()
         {
             List<RewardList> rewards;
             try
@@ -705,13 +698,13 @@ namespace ELNORO.Ralvavex.Services.Repository
                     if (tokenResult.PasswordReset)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new PasswordResetMessage(nameof(UpdatedRewardsCache)));
+                            new PasswordResetMessage(nameof(UpdateRewardsCache)));
                         return false;
                     }
                     if (!tokenResult.TokenValid)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new InvalidTokenMessage(nameof(UpdatedRewardsCache)));
+                            new InvalidTokenMessage(nameof(UpdateRewardsCache)));
                         return false;
                     }
                 }
@@ -744,7 +737,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             if (forceUpdate || cacheData == null ||
                 cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.ActionUpdateInterval))
             {
-                var result = await UpdatedCampaignCache();
+                var result = await UpdateCampaignCache();
                 if (!result)
                 {
                     return null;
@@ -765,7 +758,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             if (forceUpdate || cacheData == null ||
                 cacheData.DateTime < DateTime.Now.AddMinutes(SettingsService.ActionUpdateInterval))
             {
-                var result = await UpdatedCampaignCache();
+                var result = await UpdateCampaignCache();
                 WeakReferenceMessenger.Default.Send(new CampaignsChangedMessage(result));
             }
             else
@@ -774,7 +767,7 @@ namespace ELNORO.Ralvavex.Services.Repository
             }
         }
 
-        private async Task<bool> UpdatedCampaignCache()
+        private async Task<bool> UpdateCampaignCache()
         {
             List<Campaign> campaigns;
             try
@@ -796,13 +789,13 @@ namespace ELNORO.Ralvavex.Services.Repository
                     if (tokenResult.PasswordReset)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new PasswordResetMessage(nameof(UpdatedCampaignCache)));
+                            new PasswordResetMessage(nameof(UpdateCampaignCache)));
                         return false;
                     }
                     if (!tokenResult.TokenValid)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new InvalidTokenMessage(nameof(UpdatedCampaignCache)));
+                            new InvalidTokenMessage(nameof(UpdateCampaignCache)));
                         return false;
                     }
                 }
@@ -892,8 +885,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         {
             try
             {
-                var table = await requestService.GetBonusPointsTable();
-                return table;
+                return await requestService.GetBonusPointsTable();
             }
             catch
             {
@@ -943,8 +935,7 @@ namespace ELNORO.Ralvavex.Services.Repository
 
         public CacheData<ELNORO.Ralvavex.Models.Ralvavex.Status> GetStatus()
         {
-            var result = cachingService.GetStatus();
-            return result;
+            return cachingService.GetStatus();
         }
 
         /// <summary>
@@ -1057,8 +1048,7 @@ namespace ELNORO.Ralvavex.Services.Repository
 
         public CacheData<Statement> GetStatement()
         {
-            var result = cachingService.GetStatement();
-            return result;
+            return cachingService.GetStatement();
         }
 
         /// <summary>
@@ -1255,8 +1245,8 @@ namespace ELNORO.Ralvavex.Services.Repository
                             }
                         };
 
-                        var statement = await requestService.InvoiceTransactions(request);
-                        if (statement != null)
+                        var transactions = await requestService.InvoiceTransactions(request);
+                        if (transactions != null)
                         {
                             // The requested range is stored, not one taken from the response. The
                             // range check above therefore compares against exactly what the caller
@@ -1265,7 +1255,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                             {
                                 EndDate = endDate,
                                 StartDate = startDate,
-                                InvoiceTransactions = statement
+                                InvoiceTransactions = transactions
                             });
                         }
 
@@ -1305,8 +1295,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public List<InvoiceScanCacheData> GetInvoiceScanCacheData()
         {
-            var result = cachingService.GetInvoiceScanCacheData();
-            return result;
+            return cachingService.GetInvoiceScanCacheData();
         }
 
         /// <summary>
@@ -1316,8 +1305,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public InvoiceScanCacheData GetInvoiceScanCacheData(Guid id)
         {
-            var result = cachingService.GetInvoiceScanCacheData(id);
-            return result;
+            return cachingService.GetInvoiceScanCacheData(id);
         }
 
         /// <summary>
@@ -1356,8 +1344,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public DocumentCacheData GetInvoiceScanDocumentCacheData(Guid id)
         {
-            var result = cachingService.GetInvoiceScanDocumentCacheData(id);
-            return result;
+            return cachingService.GetInvoiceScanDocumentCacheData(id);
         }
 
         /// <summary>
@@ -1367,8 +1354,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public List<DocumentCacheData> GetInvoiceScanDocumentCacheDataByProcessId(Guid processId)
         {
-            var result = cachingService.GetInvoiceScanDocumentCacheDataByProcessId(processId);
-            return result;
+            return cachingService.GetInvoiceScanDocumentCacheDataByProcessId(processId);
         }
         #endregion
 
@@ -1380,8 +1366,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <returns></returns>
         public DocumentTempCacheData GetInvoiceScanDocumentTempCacheData(Guid id)
         {
-            var result = cachingService.GetInvoiceScanDocumentTempCacheData(id);
-            return result;
+            return cachingService.GetInvoiceScanDocumentTempCacheData(id);
         }
 
         /// <summary>
@@ -1390,8 +1375,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// <param name="documentTempCache"></param>
         public bool SaveInvoiceScanDocumentTempCacheData(DocumentTempCacheData documentTempCache)
         {
-            bool result = cachingService.SaveInvoiceScanDocumentTempCacheData(documentTempCache);
-            return result;
+            return cachingService.SaveInvoiceScanDocumentTempCacheData(documentTempCache);
         }
 
         /// <summary>
@@ -1399,8 +1383,7 @@ namespace ELNORO.Ralvavex.Services.Repository
         /// </summary>
         public bool DeleteInvoiceScanDocumentTempCacheData()
         {
-            var result = cachingService.DeleteInvoiceScanDocumentTempCacheData();
-            return result;
+            return cachingService.DeleteInvoiceScanDocumentTempCacheData();
         }
 
         #endregion
@@ -1438,9 +1421,7 @@ namespace ELNORO.Ralvavex.Services.Repository
                         };
 
                         // send data
-                        SubmitInvoiceResult result = await requestService.SubmitInvoice(submitData);
-
-                        return result;
+                        return await requestService.SubmitInvoice(submitData);
                     }
                     if (tokenResult.PasswordReset)
                     {
@@ -1759,13 +1740,13 @@ namespace ELNORO.Ralvavex.Services.Repository
                     if (tokenResult.PasswordReset)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new PasswordResetMessage(nameof(SubmitInvoice)));
+                            new PasswordResetMessage(nameof(CashbackOrder)));
                         return CashbackState.Error;
                     }
                     if (!tokenResult.TokenValid)
                     {
                         WeakReferenceMessenger.Default.Send(
-                            new InvalidTokenMessage(nameof(SubmitInvoice)));
+                            new InvalidTokenMessage(nameof(CashbackOrder)));
                         return CashbackState.Error;
                     }
                 }

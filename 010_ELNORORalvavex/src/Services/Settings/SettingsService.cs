@@ -20,7 +20,7 @@ public class SettingsService : ISettingsService
     public static int RewardsUpdateInterval = -5376;
     public static int StatusUpdateInterval = -60;
     public static int StatementUpdateInterval = -60;
-    public static int AppUpdateInterval = -5376;
+    public static int AppListUpdateInterval = -5376;
     public static int AppUpdateUpdateInterval = -1440;
     public static int TermsAndConditionsUpdateInterval = -20160;
     public static int ContentPagesUpdateInterval = -1440;
