@@ -46,7 +46,7 @@ public sealed class AppSession : IAsyncDisposable
         {
             var login = await session.PageModelAsync<ViewModels.User.LoginViewModel>();
             await session.DoAsync(() => { login.UserName = card; login.Password = password; });
-            await session.TapAsync(login.LoginTabbedCommand);
+            await session.TapAsync(login.LoginTappedCommand);
             await session.UntilAsync(() => session.Location.StartsWith("//Tabs/"));
         }
 

@@ -29,7 +29,7 @@ public class InvoiceScanTabTests
         var s = await AppSession.StartAsync();
         var login = await s.PageModelAsync<ViewModels.User.LoginViewModel>();
         await s.DoAsync(() => { login.UserName = "4711001"; login.Password = "Ralvavex#1"; });
-        await s.TapAsync(login.LoginTabbedCommand);
+        await s.TapAsync(login.LoginTappedCommand);
         await s.UntilAsync(() => s.Location.StartsWith("//Tabs/"));
         return s;
     }
@@ -111,7 +111,7 @@ public class InvoiceScanTabTests
         docs = await NewReceiptAsync(s);
         var error = await FromFilesAsync(s, docs);
         Assert.Contains("'beleg.txt' ist weder PDF noch JPG", error.ErrorText);
-        await s.TapAsync(error.CloseTabbedCommand);
+        await s.TapAsync(error.CloseTappedCommand);
         Assert.Equal("application/pdf", Assert.Single(docs.DocumentList).MimeType);
         Assert.False(docs.AddDocumentsEnabled);
         await s.TapAsync(docs.DocumentTapCommand, docs.DocumentList[0]);
@@ -197,14 +197,14 @@ public class InvoiceScanTabTests
         var detail = await s.PageModelAsync<TransactionViewModel>();
         Assert.Equal(2600, detail.Transaction.Points);
         Assert.Equal(["Ralvadur Plus 5 l", "Ralvafix 1 l"], detail.Transaction.InvoiceItems.Select(i => i.Name));
-        await s.TapAsync(detail.ShowInvoiceTabbedCommand);
+        await s.TapAsync(detail.ShowInvoiceTappedCommand);
         Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((await s.PageModelAsync<PdfViewerViewModel>()).PdfDocumentStream));
         await s.DoAsync(() => Shell.Current.GoToAsync("../.."));
 
         list = await s.PageModelAsync<TransactionsViewModel>();
         await s.TapAsync(list.GetTransactionDetailsCommand, list.ItemList.Single(t => t.ChildTransactions?.Count == 2));
         var parent = await s.PageModelAsync<TransactionViewModel>();
-        Assert.True(parent.ShowSplitt);
+        Assert.True(parent.ShowSplit);
         var child = parent.Transaction.ChildTransactions.Single(c => c.Status == "1");
         await s.TapAsync(parent.GetTransactionDetailsCommand, child);
         detail = await s.PageModelAsync<TransactionViewModel>();
@@ -221,14 +221,14 @@ public class InvoiceScanTabTests
         await FromGalleryAsync(s, docs);
         var error = await s.PageModelAsync<DocumentsErrorViewModel>();
         Assert.Contains("'b-foto.jpg' ist weder PDF noch JPG", error.ErrorText);
-        await s.TapAsync(error.CloseTabbedCommand);
+        await s.TapAsync(error.CloseTappedCommand);
         Assert.Equal(2, docs.DocumentList.Count);
         Assert.True(Entry(docs.InputItemList, Select.SelectType.File).Enabled);
 
         error = await FromFilesAsync(s, docs);
         Assert.Contains("Ihr erstes ausgewähltes Dokument war ein JPG, die PDF Dateien wurden daher nicht übernommen.", error.ErrorText);
         Assert.Contains("'beleg.txt' ist weder PDF noch JPG", error.ErrorText);
-        await s.TapAsync(error.CloseTabbedCommand);
+        await s.TapAsync(error.CloseTappedCommand);
         Assert.Equal(["image/jpeg", "image/jpeg"], docs.DocumentList.Select(d => d.MimeType));
     }
 

@@ -18,7 +18,7 @@ public class NewsTabTests
     private static async Task<(AppSession, NewsListViewModel)> NewsAsync()
     {
         var s = await AppSession.StartAsync("4711001", "Ralvavex#1");
-        await s.TapAsync((await s.PageModelAsync<AppNewsViewModel>()).CloseTabbedCommand);
+        await s.TapAsync((await s.PageModelAsync<AppNewsViewModel>()).CloseTappedCommand);
         return (s, await OpenNewsAsync(s));
     }
 
@@ -110,7 +110,7 @@ public class NewsTabTests
         Assert.Contains("Punkte können ausgezahlt werden", news.PageHtml);
         Assert.True(news.ShowDontShowPageAgain);
         await s.DoAsync(() => news.DontShowPageAgain = true);
-        await s.TapAsync(news.CloseTabbedCommand);
+        await s.TapAsync(news.CloseTappedCommand);
         Assert.DoesNotContain("AppNews", s.Location);
 
         // The next start is on a later day.
@@ -231,7 +231,7 @@ public class NewsTabTests
         Assert.Equal("Immer", shown?.Title);
         Assert.False(shown.ShowDontShowPageAgain);
         Assert.Same(shown, await PagesLoadedAsync(s, again));
-        await s.TapAsync(shown.CloseTabbedCommand);
+        await s.TapAsync(shown.CloseTappedCommand);
 
         Assert.Equal("Wieder", (await PagesLoadedAsync(s, again))?.Title);
     }

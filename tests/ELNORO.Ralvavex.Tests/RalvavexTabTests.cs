@@ -20,7 +20,7 @@ public class RalvavexTabTests
         await s.UntilAsync(() => s.Location.StartsWith("//Tabs/Ralvavex") && !s.Location.Contains("User/"));
         await s.SettleAsync();
         if (s.Top.BindingContext is AppNewsViewModel news)
-            await s.TapAsync(news.CloseTabbedCommand);
+            await s.TapAsync(news.CloseTappedCommand);
         return (s, await s.PageModelAsync<RalvavexViewModel>());
     }
 
@@ -130,7 +130,7 @@ public class RalvavexTabTests
         var order = Assert.Single(s.Store.ByCard("4711001").CashbackOrders);
         Assert.Equal((2700, 2430L, "DE89370400440532013000"), (order.BonusPoints, order.Payout, order.Iban));
 
-        await s.TapAsync(cashback.CloseTabbedCommand);
+        await s.TapAsync(cashback.CloseTappedCommand);
         await s.UntilAsync(() => Item(dash, RalvavexPageItemType.Status).Text02 == "16.000");
         var statement = await OpenAsync<StatementViewModel>(s, dash, RalvavexPageItemType.Status);
         await s.UntilAsync(() => statement.TransactionList?.FirstOrDefault()?.ProductName == "Punkteauszahlung");

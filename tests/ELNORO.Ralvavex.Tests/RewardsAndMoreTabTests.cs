@@ -48,7 +48,7 @@ public class RewardsAndMoreTabTests
         await s.TapAsync(rewards.UpdateDataCommand);
         Assert.Equal([900, 22000], rewards.RewardItems[1].Select(r => r.Points));
 
-        var printed = await PrintedAsync(() => s.TapAsync(rewards.LinkTabbedCommand));
+        var printed = await PrintedAsync(() => s.TapAsync(rewards.LinkTappedCommand));
         Assert.Contains($"[launcher] opens {new Uri(SettingsService.RalvavexShopUrl)}", printed);
     }
 
@@ -120,7 +120,7 @@ public class RewardsAndMoreTabTests
         await s.UntilAsync(() => { lock (s.Store.Sync) return member.PushRegistrations.Count == 0; });
 
         await s.DoAsync(() => { login.UserName = "4711001"; login.Password = "Ralvavex#1"; });
-        await s.TapAsync(login.LoginTabbedCommand);
+        await s.TapAsync(login.LoginTappedCommand);
         await s.UntilAsync(() => s.Location.StartsWith("//Tabs/Ralvavex") && !s.Location.Contains("User/"));
         await s.UntilAsync(() => { lock (s.Store.Sync) return member.PushRegistrations.Count == 1; });
     }

@@ -12,7 +12,7 @@ public class StartAndLoginTests
     {
         var login = await s.PageModelAsync<LoginViewModel>();
         await s.DoAsync(() => { login.UserName = card; login.Password = password; });
-        await s.TapAsync(login.LoginTabbedCommand);
+        await s.TapAsync(login.LoginTappedCommand);
         return login;
     }
 
@@ -65,7 +65,7 @@ public class StartAndLoginTests
         status = await plain.PageModelAsync<StatusViewModel>();
         Assert.Contains("nicht mehr gültig", status.DescriptionText);
         Assert.Equal("Erneut anmelden", status.Button01Text);
-        await plain.TapAsync(status.Button01TabbedCommand);
+        await plain.TapAsync(status.Button01TappedCommand);
         await plain.PageModelAsync<LoginViewModel>();
     }
 
@@ -88,7 +88,7 @@ public class StartAndLoginTests
         await s.DoAsync(() => repository.UpdateNewsList(true));
         await s.SettleAsync();
         Assert.EndsWith("/User/Status", s.Location);
-        await s.TapAsync(status.Button01TabbedCommand);
+        await s.TapAsync(status.Button01TappedCommand);
         var update = await s.PageModelAsync<UpdatePasswordViewModel>();
         Assert.Equal("Passwort aktualisieren", s.Top.Title);
         await s.DoAsync(() => update.Password = "Neu#2026");

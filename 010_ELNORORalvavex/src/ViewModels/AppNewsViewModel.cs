@@ -59,7 +59,7 @@ public partial class AppNewsViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task CloseTabbedAsync()
+    private async Task CloseTappedAsync()
     {
         await NavigationService.PopAsync();
     }

@@ -17,7 +17,7 @@ public partial class ImageViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task CloseTabbedAsync()
+    private async Task CloseTappedAsync()
     {
         await NavigationService.NavigateToAsync("..");
     }

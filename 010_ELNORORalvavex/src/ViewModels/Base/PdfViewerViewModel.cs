@@ -22,7 +22,7 @@ public partial class PdfViewerViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task CloseTabbedAsync()
+    private async Task CloseTappedAsync()
     {
         await NavigationService.NavigateToAsync("..");
     }

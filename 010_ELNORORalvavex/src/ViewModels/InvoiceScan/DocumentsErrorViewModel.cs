@@ -45,7 +45,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
         /// previous page.
         /// </summary>
         [RelayCommand]
-        private async Task CloseTabbedAsync() => await NavigationService.NavigateToAsync("../?ActionData=null");
+        private async Task CloseTappedAsync() => await NavigationService.NavigateToAsync("../?ActionData=null");
         #endregion // Command Methods
 
         #region Constructor

@@ -522,7 +522,7 @@ public partial class DocumentsViewModel : ViewModelBase
     /// Only hides the popup; the selection is not changed.
     /// </summary>
     [RelayCommand]
-    private Task CloseTabbedAsync()
+    private Task CloseTappedAsync()
     {
         ShowPopup = false;
         return Task.CompletedTask;

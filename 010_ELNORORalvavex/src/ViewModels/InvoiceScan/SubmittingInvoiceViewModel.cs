@@ -75,7 +75,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
         }
 
         [RelayCommand]
-        private async Task CloseTabbedAsync()
+        private async Task CloseTappedAsync()
         {
             var route = NavigationService.RouteToRoot();
             await NavigationService.NavigateToAsync(route);

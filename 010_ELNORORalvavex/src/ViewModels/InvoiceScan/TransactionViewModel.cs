@@ -28,13 +28,13 @@ public partial class TransactionViewModel : ViewModelBase
     /// Notifies the PDF command whenever this flag changes, so the button is disabled while a PDF
     /// request is running.
     /// </summary>
-    [ObservableProperty][NotifyCanExecuteChangedFor(nameof(ShowInvoiceTabbedCommand))] private bool _showInvoicePdfEnabled;
+    [ObservableProperty][NotifyCanExecuteChangedFor(nameof(ShowInvoiceTappedCommand))] private bool _showInvoicePdfEnabled;
 
     [ObservableProperty] private bool _showProducts;
     [ObservableProperty] private bool _showProductsHeadline;
     [ObservableProperty] private bool _showNoProducts;
     [ObservableProperty] private bool _showHeadline;
-    [ObservableProperty] private bool _showSplitt;
+    [ObservableProperty] private bool _showSplit;
     [ObservableProperty] private bool _showButton;
     [ObservableProperty] private bool _showDismissed;
     [ObservableProperty] private bool _showError;
@@ -137,20 +137,20 @@ public partial class TransactionViewModel : ViewModelBase
                 {
                     ShowHeadline = true;
                     ShowButton = true;
-                    ShowSplitt = false;
+                    ShowSplit = false;
                 }
                 else if (viewtransaction.Status == "5")
                 {
                     ShowHeadline = false;
                     ShowButton = false;
                     // Only status "5" shows the split section.
-                    ShowSplitt = true;
+                    ShowSplit = true;
                 }
                 else
                 {
                     ShowHeadline = false;
                     ShowButton = false;
-                    ShowSplitt = false;
+                    ShowSplit = false;
                 }
 
                 ShowDismissed = viewtransaction.Status == "3";
@@ -194,8 +194,8 @@ public partial class TransactionViewModel : ViewModelBase
         await NavigationService.NavigateToAsync("InvoiceTransaction", new ShellNavigationQueryParameters { { "Transaction", value } });
     }
 
-    [RelayCommand(CanExecute = nameof(ShowInvoiceTabbedCommandCanExecute))]
-    private async Task ShowInvoiceTabbedAsync()
+    [RelayCommand(CanExecute = nameof(ShowInvoiceTappedCommandCanExecute))]
+    private async Task ShowInvoiceTappedAsync()
     {
         if(Transaction == null)
             return;
@@ -221,7 +221,7 @@ public partial class TransactionViewModel : ViewModelBase
         ShowInvoicePdfEnabled = true;
     }
 
-    private bool ShowInvoiceTabbedCommandCanExecute()
+    private bool ShowInvoiceTappedCommandCanExecute()
     {
         return ShowInvoicePdfEnabled;
     }

@@ -166,7 +166,7 @@ public partial class CashbackViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task ShopLinkTabbedAsync() => await Launcher.OpenAsync(ELNORO.Ralvavex.Services.Settings.SettingsService.RalvavexShopUrl);
+    private async Task ShopLinkTappedAsync() => await Launcher.OpenAsync(ELNORO.Ralvavex.Services.Settings.SettingsService.RalvavexShopUrl);
 
     [RelayCommand]
     private async Task ShowTermsAsync()
@@ -180,13 +180,13 @@ public partial class CashbackViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task CloseTabbedAsync()
+    private async Task CloseTappedAsync()
     {
         await NavigationService.NavigateToAsync("../");
     }
     
     [RelayCommand]
-    private Task BackTabbedAsync()
+    private Task BackTappedAsync()
     {
         CurrentState = CashbackState.Normal;
         return Task.CompletedTask;

@@ -34,7 +34,7 @@ public partial class RewardsViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task LinkTabbedAsync() => await Launcher.OpenAsync(ELNORO.Ralvavex.Services.Settings.SettingsService.RalvavexShopUrl);
+    private async Task LinkTappedAsync() => await Launcher.OpenAsync(ELNORO.Ralvavex.Services.Settings.SettingsService.RalvavexShopUrl);
 
     [RelayCommand]
     private async Task UpdateDataAsync()

@@ -40,7 +40,7 @@ public partial class LoginViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private async Task LoginTabbedAsync()
+    private async Task LoginTappedAsync()
     {
         if (string.IsNullOrWhiteSpace(UserName) || string.IsNullOrWhiteSpace(Password))
         {
@@ -77,8 +77,8 @@ public partial class LoginViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private Task ForgottenTabbedAsync() => _openUrlService.OpenUrl(Services.Settings.SettingsService.PasswordResetUrl);
+    private Task ForgottenTappedAsync() => _openUrlService.OpenUrl(Services.Settings.SettingsService.PasswordResetUrl);
 
     [RelayCommand]
-    private Task SignOnTabbedAsync() => _openUrlService.OpenUrl(Services.Settings.SettingsService.RegisterUrl);
+    private Task SignOnTappedAsync() => _openUrlService.OpenUrl(Services.Settings.SettingsService.RegisterUrl);
 }

@@ -91,14 +91,14 @@ public partial class StatusViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    private Task Button01TabbedAsync() => _buttonActions[0]?.Invoke() ?? Task.CompletedTask;
+    private Task Button01TappedAsync() => _buttonActions[0]?.Invoke() ?? Task.CompletedTask;
 
     [RelayCommand]
-    private Task Button02TabbedAsync() => _buttonActions[1]?.Invoke() ?? Task.CompletedTask;
+    private Task Button02TappedAsync() => _buttonActions[1]?.Invoke() ?? Task.CompletedTask;
 
     [RelayCommand]
-    private Task Button03TabbedAsync() => _buttonActions[2]?.Invoke() ?? Task.CompletedTask;
+    private Task Button03TappedAsync() => _buttonActions[2]?.Invoke() ?? Task.CompletedTask;
 
     [RelayCommand]
-    private Task CallTabbedAsync() => Launcher.OpenAsync($"tel:{SettingsService.ServiceCenterCall}");
+    private Task CallTappedAsync() => Launcher.OpenAsync($"tel:{SettingsService.ServiceCenterCall}");
 }
