@@ -9,7 +9,7 @@ namespace ELNORO.Ralvavex.ViewModels.Base;
 
 public partial class ImageViewModel : ViewModelBase
 {
-    [ObservableProperty] private byte[]? _Image;
+    [ObservableProperty] private byte[]? _image;
 
     public ImageViewModel(INavigationService navigationService, ISettingsService settingsService) : base(navigationService, settingsService)
     {

@@ -8,7 +8,7 @@ namespace ELNORO.Ralvavex.ViewModels.Base;
 
 public partial class PdfViewerViewModel : ViewModelBase
 {
-    private readonly IRepository cse;
+    private readonly IRepository _repository;
 
     [ObservableProperty]
     private byte[] _pdfDocumentStream;
@@ -18,7 +18,7 @@ public partial class PdfViewerViewModel : ViewModelBase
 
     public PdfViewerViewModel(IRepository repository, INavigationService navigationService, ISettingsService settingsService) : base(navigationService, settingsService)
     {
-        cse = repository;
+        _repository = repository;
     }
 
     [RelayCommand]
@@ -39,7 +39,7 @@ public partial class PdfViewerViewModel : ViewModelBase
         // and no document is loaded yet. Appearing again after loading does not download again.
         if (!string.IsNullOrEmpty(PdfUrl) && PdfDocumentStream == null)
         {
-            PdfDocumentStream = await cse.GetDownloadData(PdfUrl);
+            PdfDocumentStream = await _repository.GetDownloadData(PdfUrl);
         }
     }
 

@@ -136,8 +136,8 @@ public partial class DocumentsViewModel : ViewModelBase
 
             // An existing list passed back in always wins over the action, so editing a saved set
             // never shows the popup or counts as new.
-            if (query.TryGetValue("QueryData", out var data2))
-                if (data2 is List<SortDocumentData> existingData)
+            if (query.TryGetValue("QueryData", out var queryData))
+                if (queryData is List<SortDocumentData> existingData)
                 {
                     DocumentList = new ObservableCollection<SortDocumentData>(existingData);
                     _showInputSelect = false;
@@ -193,12 +193,12 @@ public partial class DocumentsViewModel : ViewModelBase
             // closing.
             if (DeviceInfo.Platform == DevicePlatform.iOS) await Task.Delay(SettingsService.LongDelay);
 
-            var rs = await Shell.Current.DisplayActionSheet("Beleg erfassen", "Abbrechen",
+            var choice = await Shell.Current.DisplayActionSheet("Beleg erfassen", "Abbrechen",
                 null,
                 "Seite hinzufügen", "Beleg vollständig erfasst");
             // Each added page recurses, so every extra page adds one stack level; cancel or
             // "complete" ends the chain.
-            if (rs.Equals("Seite hinzufügen")) await ScanPage();
+            if (choice.Equals("Seite hinzufügen")) await ScanPage();
         }
     }
 
@@ -243,7 +243,7 @@ public partial class DocumentsViewModel : ViewModelBase
 
                 if (data != null)
                 {
-                    var tmp = new InvoiceFile
+                    var invoiceFile = new InvoiceFile
                     {
                         Data = data,
                         ContentType = file.ContentType,
@@ -252,7 +252,7 @@ public partial class DocumentsViewModel : ViewModelBase
                                        ? "." + file.Extension
                                        : string.Empty)
                     };
-                    fileData.Add(tmp);
+                    fileData.Add(invoiceFile);
                 }
 
                 // Each media file is disposed right after reading, so only the copied bytes
@@ -267,25 +267,25 @@ public partial class DocumentsViewModel : ViewModelBase
 
     private async Task AddFiles()
     {
-        var fileTypes1 = new List<string>();
-        var fileTypes2 = new List<string>();
+        var iosFileTypes = new List<string>();
+        var androidFileTypes = new List<string>();
 
         if (_selectInputInitData.Pdf)
         {
-            fileTypes1.Add("com.adobe.pdf");
-            fileTypes2.Add("application/pdf");
+            iosFileTypes.Add("com.adobe.pdf");
+            androidFileTypes.Add("application/pdf");
         }
 
         if (_selectInputInitData.Images)
         {
-            fileTypes1.Add("public.jpeg");
-            fileTypes2.Add("image/jpeg");
+            iosFileTypes.Add("public.jpeg");
+            androidFileTypes.Add("image/jpeg");
         }
 
         var fileTypes = new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>>
         {
-            { DevicePlatform.iOS, fileTypes1.ToArray() },
-            { DevicePlatform.Android, fileTypes2.ToArray() }
+            { DevicePlatform.iOS, iosFileTypes.ToArray() },
+            { DevicePlatform.Android, androidFileTypes.ToArray() }
         });
 
         // The allowed types follow _selectInputInitData, so after a PDF is added nothing is
@@ -316,13 +316,13 @@ public partial class DocumentsViewModel : ViewModelBase
 
             if (data != null)
             {
-                var tmp = new InvoiceFile
+                var invoiceFile = new InvoiceFile
                 {
                     Data = data,
                     ContentType = file.ContentType,
                     FileName = file.FileName
                 };
-                fileData.Add(tmp);
+                fileData.Add(invoiceFile);
             }
 
             data = null;
@@ -345,7 +345,7 @@ public partial class DocumentsViewModel : ViewModelBase
             SetMimeTypes(files);
 
             // Numbering continues after the existing documents, so new pages get the next indexes.
-            var count = DocumentList.Any() ? DocumentList.Count : 0;
+            var count = DocumentList.Count;
             var errorText = string.Empty;
             foreach (var f in files)
             {
@@ -354,8 +354,8 @@ public partial class DocumentsViewModel : ViewModelBase
                 // occur.
                 if (m.Equals("application/pdf") || m.Equals("image/jpeg"))
                 {
-                    var dd = f.FileToSortDocument(count, _repository);
-                    DocumentList.Add(dd);
+                    var document = f.FileToSortDocument(count, _repository);
+                    DocumentList.Add(document);
                     count++;
                 }
                 else
@@ -438,12 +438,12 @@ public partial class DocumentsViewModel : ViewModelBase
     {
         foreach (var f in files)
         {
-            var rs = _inspector.Inspect(f.Data);
-            if (rs.Any())
+            var matches = _inspector.Inspect(f.Data);
+            if (matches.Any())
             {
                 // Only the first match is used; with just PDF and JPEG definitions a file is
                 // expected to match at most one kind.
-                var match = rs.First();
+                var match = matches.First();
                 f.ContentType = match.Definition.File.MimeType ?? "application/octet-stream";
             }
             else
@@ -668,9 +668,9 @@ public partial class DocumentsViewModel : ViewModelBase
     [RelayCommand]
     private async Task CancelDocumentsTapAsync()
     {
-        var mentionLabels = await Shell.Current.DisplayAlert("Dokumente",
+        var confirmed = await Shell.Current.DisplayAlert("Dokumente",
             "Wollen Sie wirklich abbrechen? Änderungen an Ihren Dokumenten gehen verloren!", "Ja", "Nein");
-        if (mentionLabels)
+        if (confirmed)
         {
             // A new list returns two levels, past the page that opened this one; an existing list
             // returns to its caller with a "Cancel" action.

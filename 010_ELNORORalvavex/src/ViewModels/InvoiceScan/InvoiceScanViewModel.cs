@@ -109,7 +109,7 @@ public partial class InvoiceScanViewModel : ViewModelBase
     {
         // An unknown collection method yields an empty label, which suppresses the info group
         // entirely.
-        var InfoInvoiceDocument = SettingsService.User.RalvavexCollectionMethod switch
+        var collectionMethod = SettingsService.User.RalvavexCollectionMethod switch
         {
              ELNORO.Data.Models.WelvaZo.Authentication.User.CollectionMethod.Invoice => "Rechnung",
              ELNORO.Data.Models.WelvaZo.Authentication.User.CollectionMethod.DeliverySlip => "Lieferschein",
@@ -120,14 +120,14 @@ public partial class InvoiceScanViewModel : ViewModelBase
         var groups = new List<SelectListGroup>();
 
         // Add SelectListGroups with info
-        if (!string.IsNullOrEmpty(InfoInvoiceDocument))
+        if (!string.IsNullOrEmpty(collectionMethod))
         {
             groups.Add(new SelectListGroup(
             [
                 new Select()
                 {
                     Type = Select.SelectType.Info,
-                    Description = InfoInvoiceDocument,
+                    Description = collectionMethod,
                     Image = "",
                     Name = "Ihre Punkte-Sammelmethode ist",
                     ItemCount = 0,
@@ -193,9 +193,9 @@ public partial class InvoiceScanViewModel : ViewModelBase
     /// </summary>
     private int GetInvoiceScanDataListCount()
     {
-        var extraTransactions = _repository.GetInvoiceScanCacheData();
+        var invoiceScans = _repository.GetInvoiceScanCacheData();
 
-        return extraTransactions?.Count ?? 0;
+        return invoiceScans?.Count ?? 0;
     }
     #endregion
 }

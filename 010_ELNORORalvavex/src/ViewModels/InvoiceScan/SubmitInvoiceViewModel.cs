@@ -81,10 +81,10 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
 
             if (userUpdated)
             {
-                var user = SettingsService.User as IUser;
+                var user = SettingsService.User;
 
-                // Submission needs points collection allowed and no input ban; a null user or a
-                // failed cast falls into the not-permitted message.
+                // Submission needs points collection allowed and no input ban; a null user falls
+                // into the not-permitted message.
                 if (user is { RalvavexEarn: true, RalvavexInputBan: false })
                 {
                     // The process id is assigned before the confirmation dialog, so a cancelled

@@ -77,8 +77,7 @@ namespace ELNORO.Ralvavex.ViewModels.InvoiceScan
         [RelayCommand]
         private async Task CloseTappedAsync()
         {
-            var route = NavigationService.RouteToRoot();
-            await NavigationService.NavigateToAsync(route);
+            await NavigationService.NavigateToAsync(NavigationService.RouteToRoot());
         }
 
         public override async Task AppearAsync()

@@ -84,28 +84,28 @@ public partial class TransactionViewModel : ViewModelBase
 
         if(query.TryGetValue("Transaction", out var transaction))
         {
-            if(transaction is InvoiceTransaction viewtransaction)
+            if(transaction is InvoiceTransaction invoiceTransaction)
             {
                 // Status "0" means the receipt is still being processed. Its comment is replaced
                 // with a fixed "in progress" text.
-                if(viewtransaction is {Status: "0"})
+                if(invoiceTransaction is {Status: "0"})
                 {
-                    viewtransaction.Comment = "In Bearbeitung";
+                    invoiceTransaction.Comment = "In Bearbeitung";
                     NoProductsText = "Ihr Beleg befindet sich in Bearbeitung.\nWir bitten Sie noch um etwas Geduld!";
                 }
                 else
                     NoProductsText = "Für diesen Beleg liegen aktuell keine Produkte vor.";
 
                 // Zum bestimmen wann Tab Bar ausgeblendet werden soll
-                if (viewtransaction.InvoiceItems is {Count: > 0})
-                    viewtransaction.InvoiceItems.Last().IsLast = true;
+                if (invoiceTransaction.InvoiceItems is {Count: > 0})
+                    invoiceTransaction.InvoiceItems.Last().IsLast = true;
                 ShowPdfVisible = false;
 
                 // Statuses "3", "4", "5" and "9" hide the product list. A null status keeps it
                 // visible.
-                if (viewtransaction.Status != null &&
-                    (viewtransaction.Status.Equals("3") || viewtransaction.Status.Equals("4") ||
-                     viewtransaction.Status.Equals("5") || viewtransaction.Status.Equals("9")))
+                if (invoiceTransaction.Status != null &&
+                    (invoiceTransaction.Status.Equals("3") || invoiceTransaction.Status.Equals("4") ||
+                     invoiceTransaction.Status.Equals("5") || invoiceTransaction.Status.Equals("9")))
                 {
                     ShowProducts = false;
                     ShowProductsHeadline = false;
@@ -124,22 +124,22 @@ public partial class TransactionViewModel : ViewModelBase
                 {
                     // Only Android switches to the "no products" text when the list is null or
                     // empty. Status "5" still hides both.
-                    if (viewtransaction.InvoiceItems == null || viewtransaction.InvoiceItems.Count == 0)
+                    if (invoiceTransaction.InvoiceItems == null || invoiceTransaction.InvoiceItems.Count == 0)
                     {
-                        if (viewtransaction.Status == null || !viewtransaction.Status.Equals("5"))
+                        if (invoiceTransaction.Status == null || !invoiceTransaction.Status.Equals("5"))
                             ShowNoProducts = true;
                         ShowProducts = false;
                     }
                 }
 
                 // Only status "4" shows the headline and button.
-                if (viewtransaction.Status == "4")
+                if (invoiceTransaction.Status == "4")
                 {
                     ShowHeadline = true;
                     ShowButton = true;
                     ShowSplit = false;
                 }
-                else if (viewtransaction.Status == "5")
+                else if (invoiceTransaction.Status == "5")
                 {
                     ShowHeadline = false;
                     ShowButton = false;
@@ -153,28 +153,28 @@ public partial class TransactionViewModel : ViewModelBase
                     ShowSplit = false;
                 }
 
-                ShowDismissed = viewtransaction.Status == "3";
-                ShowError = viewtransaction.Status == "9";
+                ShowDismissed = invoiceTransaction.Status == "3";
+                ShowError = invoiceTransaction.Status == "9";
 
                 // Normalised to empty so the ToLower call below cannot throw on null.
-                viewtransaction.ErrorCode ??= string.Empty;
+                invoiceTransaction.ErrorCode ??= string.Empty;
 
                 // The PDF link shows for status "1", or for status "3" unless the error code is
                 // "d" (any case).
-                if (viewtransaction.Status != null &&
-                    ((viewtransaction.Status.Equals("3") && !viewtransaction.ErrorCode.ToLower().Equals("d"))
-                     || viewtransaction.Status.Equals("1")))
+                if (invoiceTransaction.Status != null &&
+                    ((invoiceTransaction.Status.Equals("3") && !invoiceTransaction.ErrorCode.ToLower().Equals("d"))
+                     || invoiceTransaction.Status.Equals("1")))
                 {
                     ShowPdfVisible = true;
                 }
 
 
                 // A finished status "1" receipt shows no comment.
-                if (viewtransaction.Status == "1")
-                    viewtransaction.Comment = null;
+                if (invoiceTransaction.Status == "1")
+                    invoiceTransaction.Comment = null;
 
                 // Assigned after all edits, so bindings see the final comment and IsLast flags.
-                Transaction = viewtransaction;
+                Transaction = invoiceTransaction;
             }
         }
 

@@ -154,29 +154,29 @@ public partial class TransactionsViewModel : ViewModelBase
 	/// empty data keeps its range. With data, the cached range is restored and the pickers allow
 	/// three years back up to today.
 	/// </summary>
-	private void UpdateModel(InvoiceTransactionCacheData statement)
+	private void UpdateModel(InvoiceTransactionCacheData cacheData)
 	{
 		try {
 			var currentDate = DateTime.Now;
 
-			StartDate = statement?.StartDate ?? new DateTime(currentDate.Year, currentDate.Month, 1);
+			StartDate = cacheData?.StartDate ?? new DateTime(currentDate.Year, currentDate.Month, 1);
 			StartMaximumDate = DateTime.Now;
 			StartMinimumDate = DateTime.Now.AddYears(-3);
-			EndDate = statement?.EndDate ?? currentDate;
+			EndDate = cacheData?.EndDate ?? currentDate;
 			EndMinimumDate = DateTime.Now.AddYears(-3);
 			EndMaximumDate = DateTime.Now;
 
-			if (statement?.InvoiceTransactions != null && statement.InvoiceTransactions.Any()) {
+			if (cacheData?.InvoiceTransactions != null && cacheData.InvoiceTransactions.Any()) {
 				// Links each parent to its children by matching InvoiceId against ChildInvoiceIds.
 				// Children stay in the flat list too, and an id with no match is just left out.
-				foreach (var statementInvoiceTransaction in statement.InvoiceTransactions.Where(t => t.ChildInvoiceIds != null && t.ChildInvoiceIds.Any()))
-					statementInvoiceTransaction.ChildTransactions = statement.InvoiceTransactions.Where(t => statementInvoiceTransaction.ChildInvoiceIds.Contains(t.InvoiceId)).ToList();
+				foreach (var parent in cacheData.InvoiceTransactions.Where(t => t.ChildInvoiceIds != null && t.ChildInvoiceIds.Any()))
+					parent.ChildTransactions = cacheData.InvoiceTransactions.Where(t => parent.ChildInvoiceIds.Contains(t.InvoiceId)).ToList();
 
-				ItemList = new ObservableCollection<InvoiceTransaction>(statement.InvoiceTransactions);
-				StartDate = statement.StartDate;
+				ItemList = new ObservableCollection<InvoiceTransaction>(cacheData.InvoiceTransactions);
+				StartDate = cacheData.StartDate;
 				StartMaximumDate = DateTime.Now;
 				StartMinimumDate = DateTime.Now.AddYears(-3);
-				EndDate = statement.EndDate;
+				EndDate = cacheData.EndDate;
 				EndMinimumDate = DateTime.Now.AddYears(-3);
 				EndMaximumDate = DateTime.Now;
 			}

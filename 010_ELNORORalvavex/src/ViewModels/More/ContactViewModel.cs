@@ -50,7 +50,7 @@ public partial class ContactViewModel : ViewModelBase
         ServiceCenterNumberText = SettingsService.ServiceCenterNr;
     }
 
-    [RelayCommand(CanExecute = nameof(SendScanCanExecute))]
+    [RelayCommand(CanExecute = nameof(SendCanExecute))]
     private async Task SendAsync()
     {
         // Set before the input check, so the command also stays blocked while either alert is
@@ -59,8 +59,6 @@ public partial class ContactViewModel : ViewModelBase
 
         if (!string.IsNullOrWhiteSpace(Input))
         {
-            IsBusy = true;
-
             Activity activity = new()
             {
                 CardNum = SettingsService.User.CardNum,
@@ -72,7 +70,7 @@ public partial class ContactViewModel : ViewModelBase
                 LastName = SettingsService.User.LastName,
                 OperatingSystem = $"{DeviceInfo.Platform} {DeviceInfo.Version}",
                 PhoneNum = SettingsService.User.Phone,
-                Request = Input.ToString(),
+                Request = Input,
                 RequestType = SettingsService.ServiceRequestType,
                 Topic = SettingsService.ServiceRequestTopic,
                 AppVersion = AppInfo.Current.VersionString
@@ -136,5 +134,5 @@ public partial class ContactViewModel : ViewModelBase
         ContactPhone = "Tel.: " + SettingsService.User.Phone;
     }
 
-    private bool SendScanCanExecute() => !IsBusy;
+    private bool SendCanExecute() => !IsBusy;
 }

@@ -80,8 +80,8 @@ namespace ELNORO.Ralvavex.ViewModels.More
             // A null list or one with no "FAQ" entry yields the German "being updated" text; a FAQ
             // entry with null Content yields an empty body instead.
             Data.Models.Apps.AppContentPage? appContentPage = list?.FirstOrDefault(e => e.Type.Equals("FAQ"));
-            const int tabSpaces = 2;
-            return (appContentPage == null ? "Wird aktualisiert..." : appContentPage.Content ?? "").AddHtmlBodyUtf8(type: tabSpaces);
+            const int faqStyle = 2;
+            return (appContentPage == null ? "Wird aktualisiert..." : appContentPage.Content ?? "").AddHtmlBodyUtf8(type: faqStyle);
         }
 
         #endregion

@@ -72,8 +72,7 @@ public partial class LegalViewModel : ViewModelBase
     else
     {
       // Load terms and conditions from cache
-      CacheData<List<Term>>? localData = _repository.GetTermsAndConditions();
-      data = localData?.Value;
+      data = _repository.GetTermsAndConditions()?.Value;
     }
     UpdateData(data);
     IsBusy = false;
@@ -121,7 +120,7 @@ public partial class LegalViewModel : ViewModelBase
   private string GetRalvavexTermsAndConditions(List<Term>? list)
   {
     Term? data = list?.FirstOrDefault(e => e.Type == TermType.RalvavexAGB);
-    return (data != null ? $"<h1>" + data.Name + "</h1>" + data.Text : "Wird aktualisiert...").AddHtmlBodyUtf8();
+    return (data != null ? "<h1>" + data.Name + "</h1>" + data.Text : "Wird aktualisiert...").AddHtmlBodyUtf8();
   }
 
   private List<HtmlWebViewSource>? GetAdditionalTerms(List<Term>? list)

@@ -231,8 +231,7 @@ public partial class NewsListViewModel : ViewModelBase
     {
         if (NewsList != null)
         {
-            IEnumerable<NewsItem> imageItems = NewsList.Where(i => !string.IsNullOrEmpty(i.ImageUrl));
-            foreach (NewsItem i in imageItems)
+            foreach (NewsItem i in NewsList.Where(i => !string.IsNullOrEmpty(i.ImageUrl)))
             {
                 if (!i.IsEmpty)
                 {

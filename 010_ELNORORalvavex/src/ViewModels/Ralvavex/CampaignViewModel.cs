@@ -52,11 +52,11 @@ namespace ELNORO.Ralvavex.ViewModels.Ralvavex
                     {
                         // Spaces are removed only for validation; the IBAN passed to Cashback
                         // still holds whatever spaces the user typed.
-                        var newIBAN = iban.Replace(" ", "");
+                        var compactIban = iban.Replace(" ", "");
                         // Only German IBANs are accepted: after spaces are removed they must start
                         // with "DE" in any case and be exactly 22 characters long. The checksum
                         // test runs last, so it only ever sees input of that shape.
-                        if (!string.IsNullOrEmpty(newIBAN) && newIBAN.Length >= 2 && newIBAN.Substring(0, 2).ToUpper().Equals("DE") && newIBAN.Length == 22 && ValidateIbanChecksum(newIBAN))
+                        if (!string.IsNullOrEmpty(compactIban) && compactIban.Length >= 2 && compactIban.Substring(0, 2).ToUpper().Equals("DE") && compactIban.Length == 22 && ValidateIbanChecksum(compactIban))
                         {
                             ibanOk = true;
                         }
@@ -170,12 +170,12 @@ namespace ELNORO.Ralvavex.ViewModels.Ralvavex
         {
             try
             {
-                ELNORO.Ralvavex.Models.WelvaZoOffline ralvavexOffline = await _repository.GetPlatformStatus(false);
+                ELNORO.Ralvavex.Models.WelvaZoOffline platformStatus = await _repository.GetPlatformStatus(false);
                 // A missing connection or either offline flag stops the request before any data is
                 // sent.
-                if (!ralvavexOffline.Connectivity || ralvavexOffline.PlatformOffline || ralvavexOffline.RalvavexOffline)
+                if (!platformStatus.Connectivity || platformStatus.PlatformOffline || platformStatus.RalvavexOffline)
                 {
-                    await Shell.Current.DisplayAlert("Aktionscode", ralvavexOffline.DisplayText + $" Sollte das Problem weiterhin bestehen, melden Sie sich bitte in unserem Service Center unter {SettingsService.ServiceCenterNr}.", "Okay");
+                    await Shell.Current.DisplayAlert("Aktionscode", platformStatus.DisplayText + $" Sollte das Problem weiterhin bestehen, melden Sie sich bitte in unserem Service Center unter {SettingsService.ServiceCenterNr}.", "Okay");
                     return;
                 }
 
@@ -254,10 +254,10 @@ namespace ELNORO.Ralvavex.ViewModels.Ralvavex
         {
             try
             {
-                ELNORO.Ralvavex.Models.WelvaZoOffline ralvavexOffline = await _repository.GetPlatformStatus(false);
-                if (!ralvavexOffline.Connectivity || ralvavexOffline.PlatformOffline || ralvavexOffline.RalvavexOffline)
+                ELNORO.Ralvavex.Models.WelvaZoOffline platformStatus = await _repository.GetPlatformStatus(false);
+                if (!platformStatus.Connectivity || platformStatus.PlatformOffline || platformStatus.RalvavexOffline)
                 {
-                    await Shell.Current.DisplayAlert("Cashback Aktion", ralvavexOffline.DisplayText + $" Sollte das Problem weiterhin bestehen, melden Sie sich bitte in unserem Service Center unter {SettingsService.ServiceCenterNr}.", "Okay");
+                    await Shell.Current.DisplayAlert("Cashback Aktion", platformStatus.DisplayText + $" Sollte das Problem weiterhin bestehen, melden Sie sich bitte in unserem Service Center unter {SettingsService.ServiceCenterNr}.", "Okay");
                     return;
                 }
 
@@ -327,18 +327,18 @@ namespace ELNORO.Ralvavex.ViewModels.Ralvavex
 
         private bool ValidateIbanChecksum(string iban)
         {
-            string conviban = iban.ToUpper().Replace(" ", "").Replace("-", "");
+            string normalizedIban = iban.ToUpper().Replace(" ", "").Replace("-", "");
             // The country code and check digits are moved to the end before conversion, so a valid
             // IBAN leaves remainder 1 modulo 97.
-            string Aux = conviban.Substring(4) + conviban.Substring(0, 4);
+            string rearrangedIban = normalizedIban.Substring(4) + normalizedIban.Substring(0, 4);
             decimal sum;
             // Letters become their alphabet position plus 9 (A=10, Z=35), so "DE" turns into
             // "1314" before the number is built.
-            string convokIban = Aux.Aggregate("", (current, c) => current + (char.IsLetter(c) ? (c - 55).ToString() : c.ToString()));
+            string numericIban = rearrangedIban.Aggregate("", (current, c) => current + (char.IsLetter(c) ? (c - 55).ToString() : c.ToString()));
             // A 22-character German IBAN expands to 24 digits, which fits within decimal's
             // precision of about 28 digits. If parsing fails, sum stays 0 and the check returns
             // false.
-            decimal.TryParse(convokIban, out sum);
+            decimal.TryParse(numericIban, out sum);
             return sum % 97 == 1;
         }
     }

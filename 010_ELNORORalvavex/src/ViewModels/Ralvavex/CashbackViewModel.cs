@@ -8,8 +8,6 @@ using ELNORO.Ralvavex.ViewModels.Base;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
-using ElapsedEventArgs = System.Timers.ElapsedEventArgs;
-
 namespace ELNORO.Ralvavex.ViewModels.Ralvavex;
 
 public partial class CashbackViewModel : ViewModelBase
@@ -430,7 +428,7 @@ public partial class CashbackViewModel : ViewModelBase
             // A character that is neither letter nor digit makes the parse throw, which the catch
             // turns into the generic IBAN error.
             string numericIban = string.Concat(rearrangedIban.Select(c =>
-                char.IsLetter(c) ? ((int)c - 'A' + 10).ToString() : c.ToString()));
+                char.IsLetter(c) ? (c - 'A' + 10).ToString() : c.ToString()));
             System.Numerics.BigInteger numericValue = System.Numerics.BigInteger.Parse(numericIban);
             if (numericValue % 97 != 1)
             {

@@ -85,8 +85,7 @@ public partial class StatementViewModel : ViewModelBase
         Von = "Von";
         Bis = "Bis";
 
-        var cacheItem = _repository.GetStatement();
-        UpdateModel(cacheItem?.Value);
+        UpdateModel(_repository.GetStatement()?.Value);
     }
 
     #endregion
@@ -119,15 +118,13 @@ public partial class StatementViewModel : ViewModelBase
     {
         try
         {
-            var isConnectivity = await CheckConnectivity(_connectivity);
-            if (!isConnectivity)
+            if (!await CheckConnectivity(_connectivity))
                 return;
 
             IsBusy = true;
             DateTime endTime = new DateTime(EndDate.Year, EndDate.Month, EndDate.Day, 23, 59, 59);
             endTime = endTime.AddDays(1); // Artificial workaround since through Timekeeper the entire day is included
-            var updateResponse = await _repository.GetUpdatedStatement(StartDate, endTime);
-            UpdateModel(updateResponse);
+            UpdateModel(await _repository.GetUpdatedStatement(StartDate, endTime));
         }
         catch (Exception e)
         {
