@@ -68,7 +68,7 @@ public partial class App : Application
                 return;
             }
 
-            HandelPush(p.Notification);
+            HandlePush(p.Notification);
         };
 
         CrossFirebaseCloudMessaging.Current.NotificationTapped += (_, p) =>
@@ -78,7 +78,7 @@ public partial class App : Application
                 return;
             }
 
-            HandelPush(p.Notification);
+            HandlePush(p.Notification);
         };
 
         CrossFirebaseCloudMessaging.Current.TokenChanged += (_, p) =>
@@ -120,7 +120,7 @@ public partial class App : Application
         WeakReferenceMessenger.Default.Register<LogoutMessage>(this, (_, _) => { repository.TriggerNewsListNewCount(true); });
     }
 
-    private void HandelPush(FCMNotification notification)
+    private void HandlePush(FCMNotification notification)
     {
         PushMessage? push = null;
         try
@@ -128,15 +128,15 @@ public partial class App : Application
             string? id = null;
             // A key that is present but holds null becomes an empty string, so only a missing key
             // stops the push from being built.
-            if (notification.Data.TryGetValue("pushId", out var value1))
+            if (notification.Data.TryGetValue("pushId", out var pushId))
             {
-                id = value1 ?? "";
+                id = pushId ?? "";
             }
 
             string? type = null;
-            if (notification.Data.TryGetValue("pushType", out var value2))
+            if (notification.Data.TryGetValue("pushType", out var pushType))
             {
-                type = value2 ?? "";
+                type = pushType ?? "";
             }
 
             // Both pushId and pushType must be present; otherwise nothing is navigated.

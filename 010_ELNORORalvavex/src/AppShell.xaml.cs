@@ -40,9 +40,6 @@ public partial class AppShell : Shell
     protected override void OnNavigating(ShellNavigatingEventArgs args)
     {
         base.OnNavigating(args);
-        var location = args.Source;
-
-        _ = location;
     }
 
     private static void InitializeRouting()

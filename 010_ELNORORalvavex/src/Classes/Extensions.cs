@@ -20,7 +20,7 @@ namespace ELNORO.Ralvavex.Classes
         /// </summary>
         public static InvoiceScanData InvoiceScanGuiDataWithDocumentsToSubmitData(this InvoiceScanGuiDataWithDocuments data, IRepository repository, string cardNum, string token)
         {
-            var invoiceScan = new InvoiceScanData
+            return new InvoiceScanData
             {
                 CardNum = cardNum,
                 TokenString = token,
@@ -28,8 +28,6 @@ namespace ELNORO.Ralvavex.Classes
                 ProcessId = data.InvoiceScanData.ProcessId,
                 Documents = SortDocumentDataToSubmitDocument(data.Documents, repository)
             };
-
-            return invoiceScan;
         }
             
         /// <summary>
@@ -153,8 +151,8 @@ namespace ELNORO.Ralvavex.Classes
 
         public static string EncodeToUtf8(this string value)
         {
-            byte[] stringBytes = System.Text.Encoding.Default.GetBytes(value ?? string.Empty);
-            return System.Text.Encoding.UTF8.GetString(stringBytes);
+            byte[] stringBytes = Encoding.Default.GetBytes(value ?? string.Empty);
+            return Encoding.UTF8.GetString(stringBytes);
         }
 
         /// <summary>
@@ -170,8 +168,7 @@ namespace ELNORO.Ralvavex.Classes
             
             if (value != null)
             {
-                var htmlValue = value;
-                body = htmlValue;
+                body = value;
             }
 
             // Colours are read from the app resources on every call, so a changed resource applies

@@ -86,7 +86,7 @@ namespace ELNORO.Ralvavex.Controls
                     // startScale 2 and e.Scale 1.1 add 0.2. The lower bound of 1 stops the content
                     // shrinking below its natural size.
                     currentScale += (e.Scale - 1) * startScale;
-                    currentScale = Math.Max(1, currentScale);
+                    currentScale = Math.Max(MinScale, currentScale);
 
                     // The ScaleOrigin is in relative coordinates to the wrapped user interface element,
                     // so get the X pixel coordinate.

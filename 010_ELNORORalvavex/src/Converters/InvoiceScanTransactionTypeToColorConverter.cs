@@ -26,8 +26,8 @@ public class InvoiceScanTransactionTypeToColorConverter : IValueConverter
                     return (Color)colorOkay;
                 return value;
             case "2":
-                if (Application.Current.Resources.TryGetValue("InvoiceTransactionCorrectedColor", out var colorGwK))
-                    return (Color)colorGwK;
+                if (Application.Current.Resources.TryGetValue("InvoiceTransactionCorrectedColor", out var colorCorrected))
+                    return (Color)colorCorrected;
                 return value;
             case "3":
                 if (Application.Current.Resources.TryGetValue("InvoiceTransactionDismissedColor", out var colorAbgelehnt))

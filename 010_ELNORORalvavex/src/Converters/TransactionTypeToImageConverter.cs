@@ -10,7 +10,7 @@ public class TransactionTypeToImageConverter : IValueConverter
             return value;
         
         // Unknown types, including Empty, return the enum itself rather than an image name.
-        object transactionTypeImage = transactionType switch
+        return transactionType switch
         {
             Models.Ralvavex.TransactionType.Positiv => "gebucht.png",
             Models.Ralvavex.TransactionType.Negativ => "abgezogen.png",
@@ -18,8 +18,6 @@ public class TransactionTypeToImageConverter : IValueConverter
             Models.Ralvavex.TransactionType.ProvisionalNegativ => "vorlaeufig_verbucht_storno.png",
             _ => transactionType
         };
-
-        return transactionTypeImage;
     }
 
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)

@@ -8,12 +8,12 @@ class RalvavexPageDataTemplateSelector : DataTemplateSelector
     protected override DataTemplate? OnSelectTemplate(object item, BindableObject container)
     {
         // Items that are not RalvavexPageItem get no template.
-        if (item is not RalvavexPageItem)
+        if (item is not RalvavexPageItem pageItem)
             return null;
 
         // An item type with no case throws, so each new RalvavexPageItemType needs its own case
         // here.
-        return ((RalvavexPageItem)item).Type switch
+        return pageItem.Type switch
         {
             RalvavexPageItemType.Reward => _ralvavexRewardTemplate,
             RalvavexPageItemType.Status => _ralvavexStatusTemplate,

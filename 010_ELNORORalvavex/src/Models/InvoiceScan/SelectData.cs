@@ -67,7 +67,7 @@ public class SelectInputInitData {
 /// </summary>
 public class SelectListGroup : ObservableCollection<Select> {
 
-    public SelectListGroup(List<Select> rewards, string name) : base(rewards) {
+    public SelectListGroup(List<Select> items, string name) : base(items) {
         Name = name;
     }
     public string Name { get; set; }

@@ -1,16 +1,4 @@
 using ELNORO.Ralvavex.ViewModels.InvoiceScan;
-using CommunityToolkit.Mvvm.Input;
-using Plugin.Firebase.CloudMessaging;
-
-using ELNORO.Ralvavex.Controls;
-using Microsoft.Maui.ApplicationModel.DataTransfer;
-using ELNORO.Ralvavex.Models.InvoiceScan;
-using Microsoft.Maui.Storage;
-using ELNORO.Ralvavex.Converters;
-
-using Telerik.Maui.Controls;
-using static SQLite.TableMapping;
-using SQLite;
 
 namespace ELNORO.Ralvavex.Views.InvoiceScan;
 

@@ -1,9 +1,8 @@
 using ELNORO.Ralvavex.ViewModels.More;
-using Telerik.Maui.Controls;
 
 namespace ELNORO.Ralvavex.Views.More
 {
-    public partial class SettingsView : global::ELNORO.Ralvavex.Views.Base.ContentPageBase
+    public partial class SettingsView : Base.ContentPageBase
     {
         public SettingsView(SettingsViewModel viewModel)
         {

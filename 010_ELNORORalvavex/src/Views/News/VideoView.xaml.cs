@@ -9,7 +9,7 @@ public partial class VideoView : Base.ContentPageBase
 		BindingContext = viewModel;
 		InitializeComponent();
     }
-    void ContentPage_Unloaded(object sender, EventArgs e)
+    void OnPageDisappearing(object sender, EventArgs e)
     {
         // Wired to Disappearing; disconnecting the handler stops playback and releases the native
         // player when leaving.

@@ -18,22 +18,22 @@ public partial class CampaignView : Base.ContentPageBase
 
     private async void WebView_OnNavigating(object? sender, WebNavigatingEventArgs e)
     {
-        if (sender is WebView w)
+        if (sender is WebView webView)
         {
             if (e?.Url != null)
             {
                 string? webData = null;
-                String? accountHolder = null;
-                String? iban = null;
+                string? accountHolder = null;
+                string? iban = null;
                 bool check = false;
-                String url = e.Url;
+                string url = e.Url;
                 if (url.Contains("#participateaction"))
                 {
                     try
                     {
                         // The script joins holder, IBAN and checkbox state with '|', so a '|'
                         // typed into a field shifts the later parts.
-                        webData = await w.EvaluateJavaScriptAsync(
+                        webData = await webView.EvaluateJavaScriptAsync(
                             "document.getElementById('accountHolderValue').value + '|' + document.getElementById('ibanValue').value + '|' + document.getElementById('checkValue').checked;");
                     }
                     catch (Exception)
@@ -45,10 +45,10 @@ public partial class CampaignView : Base.ContentPageBase
                     // and false.
                     if (webData != null)
                     {
-                        var d = webData.Split('|');
+                        var parts = webData.Split('|');
                         try
                         {
-                            accountHolder = d[0];
+                            accountHolder = parts[0];
                         }
                         catch (Exception)
                         {
@@ -57,7 +57,7 @@ public partial class CampaignView : Base.ContentPageBase
 
                         try
                         {
-                            iban = d[1];
+                            iban = parts[1];
                         }
                         catch (Exception)
                         {
@@ -68,7 +68,7 @@ public partial class CampaignView : Base.ContentPageBase
                         {
                             // Only a third part equal to "true", in any case, counts as consent; a
                             // missing part leaves it false.
-                            check = d[2].ToLower().Equals("true");
+                            check = parts[2].ToLower().Equals("true");
                         }
                         catch (Exception)
                         {

@@ -1,6 +1,6 @@
 namespace ELNORO.Ralvavex.Views.Templates
 {
-	public partial class EmptyTransactionTemplate : global::Microsoft.Maui.Controls.ContentView
+	public partial class EmptyTransactionTemplate : ContentView
 	{
 		/// <summary>
 		/// Layout and bindings live in the XAML; the view expects a Transaction as BindingContext.

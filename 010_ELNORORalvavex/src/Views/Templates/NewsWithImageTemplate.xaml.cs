@@ -1,7 +1,7 @@
 using Microsoft.Maui.Controls;
 namespace ELNORO.Ralvavex.Views.Templates
 {
-	public partial class NewsWithImageTemplate : global::Microsoft.Maui.Controls.ContentView
+	public partial class NewsWithImageTemplate : ContentView
 	{
 		public NewsWithImageTemplate()
 		{

@@ -1,7 +1,7 @@
 using Microsoft.Maui.Controls;
 namespace ELNORO.Ralvavex.Views.Templates
 {
-	public partial class NewsWithoutImageTemplate : global::Microsoft.Maui.Controls.ContentView
+	public partial class NewsWithoutImageTemplate : ContentView
 	{
 		public NewsWithoutImageTemplate()
 		{

@@ -1,5 +1,5 @@
 namespace ELNORO.Ralvavex.Views.Templates.Cashback {
-    public partial class NotEnoughPointsStateView : global::Microsoft.Maui.Controls.ContentView {
+    public partial class NotEnoughPointsStateView : ContentView {
         /// <summary>
         /// BindingContext is not set here; the parent must supply a CashbackViewModel.
         /// </summary>
